@@ -12,12 +12,9 @@ using System.Windows.Input;
 
 using Microsoft.Win32;
 
-using iTextSharp.text;
-using iTextSharp.text.pdf;
 
 using BLL_MELRONIXClient;
 using MELRONIXStructure;
-using PdfSharp;
 using MelronixComponents;
 
 

@@ -7,7 +7,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Input;
 
-using iTextSharp.text.pdf.parser;
 using System.Text.RegularExpressions;
 
 
@@ -17,17 +16,11 @@ using MelronixComponents;
 using System.IO;
 using System.Xml;
 using System.Windows.Xps.Packaging;
-using PdfSharp.Pdf;
-using PdfSharp;
-using PdfSharp.Drawing;
 
 
-using Zerox_OCP;
 
 
-using MELRONIXClient;
 
-using IxriRel.GlobalServices;
 
 namespace IxriRel
 {
