@@ -435,7 +435,7 @@ namespace IxriRel
                 //Marshal is use to describes an object. When an out-of-process or cross-run time call is made, 
                 //the parameter is marshaled using the information in the metadata to package the method 
                 //parameters and send them between run-time domains
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(objWord);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(objWord)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objWord);
 
                 //--------------------Releasing resources by using GC collec-------------
                 GC.Collect();

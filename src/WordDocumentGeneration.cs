@@ -114,7 +114,7 @@ namespace IxriRel
                     object saveChanges = false;
 
                     ((_Document)document).Close(ref doNothing, ref doNothing, ref doNothing);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
                 
                 object filename = strFullQuotationDoc;
@@ -209,10 +209,38 @@ namespace IxriRel
                     object saveChanges = false;
 
                     ((_Document)document).Close(ref doNothing, ref doNothing, ref doNothing);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 } 
             }           
         }
+
+        #region Copy Whole Document
+        /// <summary>
+        /// Inserts the whole of a part file into the document at the given position, through a
+        /// collapsed range there and InsertFile.
+        /// </summary>
+        /// <param name="strFile">the part file to insert</param>
+        /// <param name="document">the open document that receives it</param>
+        /// <param name="intX">not used by the insertion</param>
+        /// <param name="strA">not used by the insertion</param>
+        /// <param name="strB">not used by the insertion</param>
+        /// <param name="objStart">character position where the file goes</param>
+        private void CopyWholeDocument(string strFile, Microsoft.Office.Interop.Word.Document document, int intX, string strA, string strB, object objStart)
+        {
+            try
+            {
+                object oMissing = System.Reflection.Missing.Value;
+                Microsoft.Office.Interop.Word.Range rngInsert = document.Range(ref objStart, ref objStart);
+
+                rngInsert.InsertFile(strFile, ref oMissing, ref oMissing, ref oMissing, ref oMissing);
+            }
+            catch (Exception ex)
+            {
+                // The part is left out and the error logged; the caller goes on with the next part.
+                ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
+            }
+        }
+        #endregion
 
          
         /// <summary>
@@ -299,7 +327,7 @@ namespace IxriRel
                         object saveChanges = false;
 
                         ((_Document)wordDocument).Close(ref doNothing, ref doNothing, ref doNothing);
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(wordDocument);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(wordDocument)) System.Runtime.InteropServices.Marshal.ReleaseComObject(wordDocument);
                     }
 
                     if (dtSettings.Rows[0]["Signature"] != null)
@@ -537,12 +565,120 @@ namespace IxriRel
                 object doNothing = System.Reflection.Missing.Value;
 
                 ((_Document)Quotation).Close(ref doNothing, ref doNothing, ref doNothing);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(Quotation);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(Quotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(Quotation);
                 // Reset even after a failure, so the next table starts writing right after its
                 // header row.
                 intRowCounter = 1;
             }
         }
+
+        #region Specification Page
+        /// <summary>
+        /// Adds the specification page: per item the model line, then the model's specifications
+        /// that are not standard features, in the first table of "MELRONIX Specification Page.dot".
+        /// </summary>
+        /// <param name="wrdApp"></param>
+        /// <param name="dtItem"></param>
+        /// <param name="dtOptEquipMapping"></param>
+        /// <param name="dtOptEquip"></param>
+        /// <param name="strSpecification"></param>
+        public void AddSpecificationPage(Microsoft.Office.Interop.Word.Application wrdApp, DataTable dtItem, DataTable dtOptEquipMapping, DataTable dtOptEquip, string strSpecification)
+        {
+            int intQty = 0;
+            int intModelID = 0, intCounter = 0;
+            string strPageTemplate = string.Empty;
+            string strModelName = string.Empty, strSubCat = string.Empty;
+            DataTable dtModel = null;
+
+            Microsoft.Office.Interop.Word.Document Specification = new Microsoft.Office.Interop.Word.Document();
+
+            strPageTemplate = gcGlobalConfiguration.strTemplatePath + "MELRONIX Specification Page.dot";
+
+            try
+            {
+                //open the template
+                Document wordDocument = null;
+                object oTemplate = strPageTemplate;
+                object oMissing = System.Reflection.Missing.Value;
+
+                // As for the quotation page, the template is saved under the specification path and
+                // closed, and that copy is reopened for editing.
+                wordDocument = wrdApp.Documents.Open(ref oTemplate, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing);
+
+                object strName = strSpecification;
+                wordDocument.SaveAs(ref strName,
+                            ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing);
+
+                if (wordDocument != null)
+                {
+                    object doNothing = System.Reflection.Missing.Value;
+
+                    ((_Document)wordDocument).Close(ref doNothing, ref doNothing, ref doNothing);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(wordDocument)) System.Runtime.InteropServices.Marshal.ReleaseComObject(wordDocument);
+                }
+
+                object ofile = strSpecification;
+                Specification = wrdApp.Documents.Open(ref ofile, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                            ref oMissing);
+
+                //Start adding items to specification page's table
+                intRowCounter = 1;
+                Table tblWordTable = Specification.Tables[1];
+                tblWordTable.Range.Font.Size = 10f;
+                tblWordTable.Range.Font.Name = "Arial";
+                wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, string.Empty, string.Empty);
+
+                foreach (DataRow drItem in dtItem.Rows)
+                {
+                    if (!int.TryParse(drItem["ModelID"].ToString(), out intModelID))
+                        intModelID = 0;
+
+                    //based upon the modelid get the model name
+                    dtModel = BLL_MELRONIX.GetModelInfo(gcGlobalConfiguration.strConnectionString, intModelID);
+                    strModelName = dtModel.Rows[0]["ProductName"].ToString();
+                    strSubCat = BLL_MELRONIX.GetSubCategory(gcGlobalConfiguration.strConnectionString, int.Parse(drItem["SubCatId"].ToString()));
+
+                    intCounter++;
+                    if (!Int32.TryParse(drItem["Qty"].ToString(), out intQty))
+                        intQty = 0;
+
+                    // The item's model line as on the quotation page, without a price.
+                    wrdTableRow(tblWordTable, 1, intCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strModelName + "  " + strSubCat, string.Empty);
+
+                    //specifications
+                    SpecificationRows(intModelID, tblWordTable, "StandardFeatureFlag<>'Y'");
+                    wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, string.Empty, string.Empty);
+                }
+
+                Specification.Save();
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
+            }
+            finally
+            {
+                object doNothing = System.Reflection.Missing.Value;
+
+                ((_Document)Specification).Close(ref doNothing, ref doNothing, ref doNothing);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(Specification)) System.Runtime.InteropServices.Marshal.ReleaseComObject(Specification);
+                // Reset even after a failure, as in AddQuotationPage.
+                intRowCounter = 1;
+            }
+        }
+        #endregion
+
         /// <summary>
         /// Adds the cover page for the document, with given static values
         /// </summary>
@@ -729,7 +865,7 @@ namespace IxriRel
             finally
             {
                 if (coverpage != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(coverpage);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(coverpage)) System.Runtime.InteropServices.Marshal.ReleaseComObject(coverpage);
             }
 
         }
