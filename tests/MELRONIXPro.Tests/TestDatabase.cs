@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Microsoft.Data.Sqlite;
 
 namespace MELRONIXPro.Tests
@@ -26,9 +27,9 @@ namespace MELRONIXPro.Tests
             return path;
         }
 
-        public static string SourceRoot()
+        public static string SourceRoot([CallerFilePath] string file = "")
         {
-            string dir = AppContext.BaseDirectory;
+            string dir = Path.GetDirectoryName(file);
             while (!File.Exists(Path.Combine(dir, "MELRONIXPro.slnx")))
                 dir = Path.GetDirectoryName(dir);
             return dir;
