@@ -1123,6 +1123,58 @@ namespace IxriRel
         }
 
         /// <summary>
+        /// Gives the entries of the Replacement Element list (lst12) the letter of the checked
+        /// filtration grade, as FillOptionalEquipDetails does when it fills the list: "Element E250
+        /// P" becomes "Element E250 G". Does nothing when the model has no such list. The chosen
+        /// entries stay chosen: they are deselected before the list is rebound and selected again
+        /// after, so their price is taken off and added back once.
+        /// </summary>
+        private void ElementEquipmentName()
+        {
+            try
+            {
+                ListBox lstElement = GetListBox("Replacement Element");
+                if (lstElement == null)
+                    return;
+
+                string strGroup = string.Empty;
+                if (rbPGroup.IsChecked == true)
+                    strGroup = " P";
+                if (rbGGroup.IsChecked == true)
+                    strGroup = " G";
+                if (rbHGroup.IsChecked == true)
+                    strGroup = " H";
+                if (rbAGroup.IsChecked == true)
+                    strGroup = " A";
+
+                System.Collections.Generic.List<cOptEquipment> lstSelected = lstElement.SelectedItems.Cast<cOptEquipment>().ToList();
+                foreach (cOptEquipment objSelected in lstSelected)
+                    lstElement.SelectedItems.Remove(objSelected);
+
+                System.Collections.Generic.List<cOptEquipment> lstOptEquip = new System.Collections.Generic.List<cOptEquipment>();
+                foreach (cOptEquipment objItem in lstElement.Items)
+                {
+                    // The letter of the earlier grade is dropped before the new one is added.
+                    string strName = objItem.OptEqupName;
+                    if (strName.EndsWith(" P") || strName.EndsWith(" G") || strName.EndsWith(" H") || strName.EndsWith(" A"))
+                        strName = strName.Substring(0, strName.Length - 1);
+                    strName = strName.Trim() + strGroup;
+
+                    lstOptEquip.Add(new cOptEquipment(objItem.OEId, strName, objItem.Price, objItem.EquipType, objItem.EquipPrice, objItem.IsStandard));
+                }
+
+                lstElement.ItemsSource = lstOptEquip;
+
+                foreach (cOptEquipment objSelected in lstSelected)
+                    SelectOptionalEquipmentItem(objSelected.OEId.ToString(), objSelected.EquipType, lstElement);
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
+            }
+        }
+
+        /// <summary>
         /// Returns "NET" as soon as any discount is strictly between 0 and 1, and "LIST" otherwise.
         /// For example, 0.25 gives NET, while 25 and 1 give LIST.
         /// </summary>
