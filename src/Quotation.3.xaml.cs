@@ -445,8 +445,8 @@ namespace IxriRel
                 OSCtxtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
                 if (null != OSCtxtFlow) OSCtxtFlow.Text = dtItem.Rows[0]["Flow"].ToString();
-                if (null != OSCtxtInletTemp) OSCtxtInletTemp.Text = dtItem.Rows[0]["InletPressure"].ToString();
-                if (null != OSCtxtInletPress) OSCtxtInletPress.Text = dtItem.Rows[0]["InletTemp"].ToString();
+                if (null != OSCtxtInletTemp) OSCtxtInletTemp.Text = dtItem.Rows[0]["InletTemp"].ToString();
+                if (null != OSCtxtInletPress) OSCtxtInletPress.Text = dtItem.Rows[0]["InletPressure"].ToString();
                 if (null != OSCtxtAmbientTemp) OSCtxtAmbientTemp.Text = dtItem.Rows[0]["AmbientAirTemp"].ToString();
                 #endregion
 
