@@ -93,8 +93,6 @@ namespace Microsoft.Office.Interop.Word
     public class FillFormat
     {
         private readonly ColorFormat cfForeColor = new ColorFormat();
-        private bool blSolid;
-
         internal FillFormat()
         {
         }
@@ -105,11 +103,10 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>
-        /// Sets a uniform fill.
+        /// Sets a uniform fill, which the stand-in does not keep.
         /// </summary>
         public void Solid()
         {
-            blSolid = true;
         }
     }
 

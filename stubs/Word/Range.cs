@@ -84,8 +84,6 @@ namespace Microsoft.Office.Interop.Word
 
     public class ParagraphFormat
     {
-        private bool blSingleSpaced;
-
         internal ParagraphFormat()
         {
         }
@@ -95,11 +93,10 @@ namespace Microsoft.Office.Interop.Word
         public float SpaceAfter { get; set; }
 
         /// <summary>
-        /// Sets single line spacing.
+        /// Sets single line spacing, which the stand-in does not keep.
         /// </summary>
         public void Space1()
         {
-            blSingleSpaced = true;
         }
     }
 
