@@ -432,8 +432,7 @@ namespace IxriRel
                 #region UPDATES THE SIZING CONDITION
 
                 // Sizing boxes are found by name in grdSizingCondition and skipped when absent.
-                // Values come from the first row of the sorted items, not from the row for
-                // strItemNo.
+                // Values come from the row for strItemNo.
                 TextBox OSCtxtFlow = new TextBox();
                 TextBox OSCtxtInletTemp = new TextBox();
                 TextBox OSCtxtInletPress = new TextBox();
@@ -444,10 +443,11 @@ namespace IxriRel
                 OSCtxtInletPress = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
                 OSCtxtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
-                if (null != OSCtxtFlow) OSCtxtFlow.Text = dtItem.Rows[0]["Flow"].ToString();
-                if (null != OSCtxtInletTemp) OSCtxtInletTemp.Text = dtItem.Rows[0]["InletTemp"].ToString();
-                if (null != OSCtxtInletPress) OSCtxtInletPress.Text = dtItem.Rows[0]["InletPressure"].ToString();
-                if (null != OSCtxtAmbientTemp) OSCtxtAmbientTemp.Text = dtItem.Rows[0]["AmbientAirTemp"].ToString();
+                DataRow drSizing = dtItem.Select("Element=" + strItemNo)[0];
+                if (null != OSCtxtFlow) OSCtxtFlow.Text = drSizing["Flow"].ToString();
+                if (null != OSCtxtInletTemp) OSCtxtInletTemp.Text = drSizing["InletTemp"].ToString();
+                if (null != OSCtxtInletPress) OSCtxtInletPress.Text = drSizing["InletPressure"].ToString();
+                if (null != OSCtxtAmbientTemp) OSCtxtAmbientTemp.Text = drSizing["AmbientAirTemp"].ToString();
                 #endregion
 
                 gcGlobalConfiguration.SendLogs("End of open quotation item function");
