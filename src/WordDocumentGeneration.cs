@@ -888,7 +888,7 @@ namespace IxriRel
 
             try
             {
-                strRTFData = GetDocContent(strDocumentPath);
+                strRTFContents = strRTFData = GetDocContent(strDocumentPath);
                 Regex rExpression = null;
                 // The logo goes in front of the CompanyName placeholder, found by its exact RTF
                 // run including formatting codes. If that text is formatted differently in the
