@@ -76,7 +76,8 @@ namespace BLL_MELRONIXClient
         /// <summary>
         /// <doc>Runs strSQL with its parameters and returns the rows. The columns are made here,
         /// because DataTable.Load would copy the key constraints of the joined tables and reject
-        /// rows that repeat a product.</doc>
+        /// rows that repeat a product. The rows are accepted, as a data adapter's Fill leaves them,
+        /// so a caller can delete rows while it walks the table.</doc>
         /// </summary>
         private DataTable GetDataTable(SqliteConnection objConnection, string strSQL, params SqliteParameter[] arrParameters)
         {
@@ -98,6 +99,7 @@ namespace BLL_MELRONIXClient
                     }
                 }
             }
+            dtResult.AcceptChanges();
             return dtResult;
         }
 

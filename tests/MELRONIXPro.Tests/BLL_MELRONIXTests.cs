@@ -81,6 +81,12 @@ namespace MELRONIXPro.Tests
             Assert.Equal(new[] { "Air Cooled", "Water Cooled" },
                 condenser.Select("ProdID IN(2) AND OptionalEquipmentTypeID = 1").Select(r => r["OptionalEquipmentName"].ToString()));
             Assert.Equal(2, condenser.Select("OptionalEquipmentType='Condenser'").Length);
+            // FillOptionalEquipDetails deletes the condenser rows while it walks the table.
+            foreach (DataRow row in condenser.Rows)
+                if (row["OptionalEquipmentType"].ToString() == "Condenser")
+                    row.Delete();
+            condenser.AcceptChanges();
+            Assert.Empty(condenser.Select("OptionalEquipmentType='Condenser'"));
             Assert.Equal(new[] { "-40 °F", "-80 °F", "-100 °F" },
                 _bll.OptionalEquipDtls(Conn, 6).Select("ProdID IN(6) AND OptionalEquipmentTypeID = 10").Select(r => r["OptionalEquipmentName"].ToString()));
             Assert.Single(_bll.OptionalEquipDtls(Conn, 11).Select("ProdID IN(11) AND OptionalEquipmentTypeID = 12"));
