@@ -297,7 +297,7 @@ namespace BLL_MELRONIXClient
         /// <summary>
         /// <doc>Finds the model of the subcategory that fits the conditions (scfm, psig, °F): the
         /// one with the smallest rated flow whose corrected capacity, times the grade factor when
-        /// above 0, is at least the flow. Returns [0] its ModelId (0 when none fits) and [1] its
+        /// above 0 for filters (category 4), is at least the flow. Returns [0] its ModelId (0 when none fits) and [1] its
         /// pressure drop in psi.</doc>
         /// </summary>
         public double[] SizingConditions(string strConnectionString, double dblFlow, double dblInletPressure, double dblAmbientTemp, double dblInletTemp, int intCatId, int intSubCatId, double dblGradeFactor, int intDewPoint, int intCondenserId)
@@ -310,7 +310,7 @@ namespace BLL_MELRONIXClient
                 {
                     double[] arrFactors = GetCorrectionFactors(objConnection, intCatId, dblInletPressure, dblAmbientTemp, dblInletTemp, intDewPoint, intCondenserId);
                     double dblFactor = arrFactors[0] * arrFactors[1] * arrFactors[2] * arrFactors[3];
-                    if (dblGradeFactor > 0)
+                    if (dblGradeFactor > 0 && intCatId == 4)
                         dblFactor = dblFactor * dblGradeFactor;
 
                     DataTable dtModels = GetDataTable(objConnection,

@@ -115,6 +115,8 @@ namespace MELRONIXPro.Tests
             double[] small = _bll.SizingConditions(Conn, 150, 100, 100, 100, 3, 16, 0, 1, 1);
             Assert.Equal(7, small[0]);
             Assert.Equal(3.0 * Math.Pow(150 / 200.0, 2), small[1], 9);
+            // The window hands dryers grade factor 0.5 too; it applies to filters only.
+            Assert.Equal(small, _bll.SizingConditions(Conn, 150, 100, 100, 100, 3, 16, 0.5, 1, 1));
 
             Assert.Equal(6, _bll.SizingConditions(Conn, 500, 100, 100, 100, 3, 16, 0, 1, 1)[0]);
             Assert.Equal(0, _bll.SizingConditions(Conn, 1500, 100, 100, 100, 3, 16, 0, 1, 1)[0]);
