@@ -221,7 +221,7 @@ namespace IxriRel
 
                 blItemChanged = true; // Flag to load parameters [Functions: SelectionChanged and TextChanged]
 
-                foreach (DataRow dr in dtItem.Select("Element=" + strItemNo))
+                foreach (DataRow dr in dtItem.Select("Element='" + strItemNo + "'"))
                 {
                     if (!Int32.TryParse(dr["CatID"].ToString(), out intCategoryID))
                         intCategoryID = 0;
@@ -443,7 +443,7 @@ namespace IxriRel
                 OSCtxtInletPress = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
                 OSCtxtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
-                DataRow drSizing = dtItem.Select("Element=" + strItemNo)[0];
+                DataRow drSizing = dtItem.Select("Element='" + strItemNo + "'")[0];
                 if (null != OSCtxtFlow) OSCtxtFlow.Text = drSizing["Flow"].ToString();
                 if (null != OSCtxtInletTemp) OSCtxtInletTemp.Text = drSizing["InletTemp"].ToString();
                 if (null != OSCtxtInletPress) OSCtxtInletPress.Text = drSizing["InletPressure"].ToString();

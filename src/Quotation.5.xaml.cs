@@ -319,7 +319,7 @@ namespace IxriRel
                             // An item number with no row in the Item table is a new item. It is
                             // populated through the category handler, except while a quotation
                             // file is being opened.
-                            if (dtQuotation.Select(string.Format("Element={0}", intItemSelected.ToString())).Count() > 0)
+                            if (dtQuotation.Select(string.Format("Element='{0}'", intItemSelected.ToString())).Count() > 0)
                             {
                                 OpenQuotationItem(dtQuotation, dtOptEquipChild, dtOptionalEquipment, intItemSelected.ToString(), dtMasterData);
                             }
