@@ -386,7 +386,7 @@ namespace IxriRel
 
         #region Invoke Service
         /// <summary>
-        /// Returns null when the service call raises a WebException. Other errors are rethrown.
+        /// Returns null when the service call raises a CommunicationException. Other errors are rethrown.
         /// </summary>
         public ArrayList InvokeService()
         {
@@ -423,12 +423,14 @@ namespace IxriRel
                 // Timeout in case of no connection
                 try
                 {
-                     // A WebException is absorbed here and leaves arrDateTime null, which the
+                     // A CommunicationException (an unreachable service among them) is absorbed
+                     // here: the faulted client is aborted and arrDateTime stays null, which the
                      // caller treats as a connectivity problem.
                      arrDateTime = new ArrayList(objService.MigrateDB(dtUpdateDate));
-                } catch (System.Net.WebException ee)
+                } catch (System.ServiceModel.CommunicationException ee)
                 {
                     string strTimeOut = ee.Message;
+                    objService.Abort();
                 }
 
                  objService.Close();
