@@ -470,7 +470,7 @@ namespace IxriRel
 
         /// <summary>
         /// Does nothing when the file is missing. Each table is optional by name. Items are sorted
-        /// by Element so quantity rows are created in element order, the first list entry is
+        /// by Element as a number so quantity rows are created in element order, the first list entry is
         /// selected, and then strItemNo is loaded into the editor.
         /// </summary>
         private void OpenQuotation(string strXMLFile, string strItemNo)
@@ -494,8 +494,9 @@ namespace IxriRel
                     if (dsQuote.Tables.Contains("MasterData"))
                         dtMasterData = dsQuote.Tables["MasterData"];
 
+                    dtItem.Columns.Add("ElementNo", typeof(int), "Convert(Element, 'System.Int32')");
                     DataView dv = new DataView(dtItem);
-                    dv.Sort = "Element asc";
+                    dv.Sort = "ElementNo asc";
 
                     DataTable dtSortedItem = dv.ToTable();
 
