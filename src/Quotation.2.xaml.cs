@@ -134,16 +134,15 @@ namespace IxriRel
 
                             strTmp2 = string.Empty;
 
-                            // Zero is written out directly because the "0,0.00" format keeps two
-                            // integer digits and would give "00.00". For example, 1234.5 becomes
-                            // "$ 1,234.50".
+                            // Zero is written out directly; the "#,0.00" format gives the same
+                            // "0.00". For example, 1234.5 becomes "$ 1,234.50".
                             if (dblTmp == 0)
                             {
                                 strTmp2 = "$ 0.00";
                             }
                             else
                             {
-                                strTmp2 = "$ " + dblTmp.ToString("0,0.00",CultureInfo.InvariantCulture);
+                                strTmp2 = "$ " + dblTmp.ToString("#,0.00",CultureInfo.InvariantCulture);
                             }
 
                             lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strTmp3 + " " + strTmp5, strTmp1, intOptEquipType.ToString(), strTmp2, strTmp4));
@@ -158,7 +157,7 @@ namespace IxriRel
                             }
                             else
                             {
-                                strTmp2 = "$ " + dblTmp.ToString("0,0.00", CultureInfo.InvariantCulture);
+                                strTmp2 = "$ " + dblTmp.ToString("#,0.00", CultureInfo.InvariantCulture);
                             }
                             lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strTmp3, strTmp1, intOptEquipType.ToString(), strTmp2, strTmp4));
                         }

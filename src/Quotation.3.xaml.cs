@@ -613,7 +613,7 @@ namespace IxriRel
 
                     Label BasePriceLbl = GetLabel(iNoOfItem, "lblBasePrice");
                     if (BasePriceLbl != null)
-                        BasePriceLbl.Content = "$ " + dItemPrice.ToString("0,0.00", CultureInfo.InvariantCulture);
+                        BasePriceLbl.Content = "$ " + dItemPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
 
                     //Temporaray Label for Calculation Puporse only
                     Label TmpBasePriceLbl = GetLabel(iNoOfItem, "lblTmpBasePrice");
@@ -639,7 +639,7 @@ namespace IxriRel
                 }
                 #region Total Amount
                 // The total is computed once, after every row exists.
-                lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("0,0.00", CultureInfo.InvariantCulture); 
+                lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("#,0.00", CultureInfo.InvariantCulture); 
                 #endregion
 
                 gcGlobalConfiguration.SendLogs("End of ReGenerateQuantityControl function");

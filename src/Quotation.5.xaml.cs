@@ -817,7 +817,7 @@ namespace IxriRel
                             lblItemBasePrice.Content = (strOptionalEquipmentPrice + strAdditionalPrice).ToString("0.00");
 
                             Label lblItemTotalBasePrice = GetLabel(intItemSelected, "lblBasePrice");
-                            lblItemTotalBasePrice.Content = "$ " + (strOptionalEquipmentPrice + strAdditionalPrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblItemTotalBasePrice.Content = "$ " + (strOptionalEquipmentPrice + strAdditionalPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -839,7 +839,7 @@ namespace IxriRel
                             lblItemBasePrice.Content = (strOptionalEquipmentPrice - strAdditionalPrice).ToString("0.00");
 
                             Label lblItemTotalBasePrice = GetLabel(intItemSelected, "lblBasePrice");
-                            lblItemTotalBasePrice.Content = "$ " + (strOptionalEquipmentPrice - strAdditionalPrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblItemTotalBasePrice.Content = "$ " + (strOptionalEquipmentPrice - strAdditionalPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -872,7 +872,7 @@ namespace IxriRel
                         // quotation total is recalculated.
                         lblPriceLabel.Content = CheckNetLISTAmount() + " Price";
                         CalculateDiscount(intItemSelected);
-                        lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("0,0.00", CultureInfo.InvariantCulture);
+                        lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("#,0.00", CultureInfo.InvariantCulture);
                         DirtyBit();
                     }
                 }
@@ -921,14 +921,14 @@ namespace IxriRel
                     // gives "$ 2,635.00".
                     if (iniDiscount > 0 && iniDiscount < 1)
                     {
-                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (iniNetAmount * iniDiscount).ToString("0,0.00", CultureInfo.InvariantCulture);
+                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (iniNetAmount * iniDiscount).ToString("#,0.00", CultureInfo.InvariantCulture);
                         // lblTmpExtPrice holds the unformatted number, while lblExtPrice holds the
                         // display text.
                         if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = (iniNetAmount * iniDiscount);
                     }
                     else
                     {
-                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + iniNetAmount.ToString("0,0.00", CultureInfo.InvariantCulture);
+                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + iniNetAmount.ToString("#,0.00", CultureInfo.InvariantCulture);
                         if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = iniNetAmount;
                     }
                 }
@@ -958,7 +958,7 @@ namespace IxriRel
                     int intItemSelected = GetSelectedItemNo();
                     CalculateNetAmount(intItemSelected);
                     CalculateDiscount(intItemSelected);
-                    lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("0,0.00", CultureInfo.InvariantCulture);
+                    lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("#,0.00", CultureInfo.InvariantCulture);
                     DirtyBit();
                 }
             }
@@ -991,11 +991,11 @@ namespace IxriRel
 
                 //****************Item Net Price********************
                 Label lblItemNetPrice = GetLabel(iniItemSelected, "lblNetPrice");
-                if (lblItemNetPrice != null) lblItemNetPrice.Content = "$ " + (iniQuantity * iniBasePrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                if (lblItemNetPrice != null) lblItemNetPrice.Content = "$ " + (iniQuantity * iniBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
 
                 //****************Item Ext Price********************
                 Label lblItemExtPrice = GetLabel(iniItemSelected, "lblExtPrice");
-                if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (iniQuantity * iniBasePrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (iniQuantity * iniBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
 
                 Label lblTmpItemExtPrice = GetLabel(iniItemSelected, "lblTmpExtPrice");
                 if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = (iniQuantity * iniBasePrice);

@@ -715,7 +715,7 @@ namespace IxriRel
                             // The invariant culture keeps a comma for thousands and a point for
                             // decimals regardless of system settings. For example, 1234.5 shows as
                             // "$ 1,234.50".
-                            lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("#,0.00", CultureInfo.InvariantCulture);
                             DirtyBit();
                         }
                     }

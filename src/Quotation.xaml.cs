@@ -348,7 +348,7 @@ namespace IxriRel
                         lbl.Content = (dblBasePrice - dblDewPointPrice).ToString("0.00");
 
                         lblNetPrice = GetLabel(i, "lblBasePrice");
-                        lblNetPrice.Content = "$ " + (dblBasePrice - dblDewPointPrice).ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture);
+                        lblNetPrice.Content = "$ " + (dblBasePrice - dblDewPointPrice).ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
                         RefreshCalculation();
                     }
                 }
@@ -382,7 +382,7 @@ namespace IxriRel
                         lbl.Content = (dblBasePrice + dblDewPointPrice).ToString("0.00");
 
                         lblNetPrice = GetLabel(i, "lblBasePrice");
-                        lblNetPrice.Content = "$ " + (dblBasePrice + dblDewPointPrice).ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture);
+                        lblNetPrice.Content = "$ " + (dblBasePrice + dblDewPointPrice).ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
                         RefreshCalculation();
                     }
                 }
@@ -601,7 +601,7 @@ namespace IxriRel
                         // Item labels are addressed by a 1-based number, SelectedIndex + 1.
                         Label lbl = GetLabel(lstItems.SelectedIndex + 1, "lblBasePrice");
                         if (lbl != null)
-                            lbl.Content = "$ " + dblValue.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture);
+                            lbl.Content = "$ " + dblValue.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
 
                         lbl = GetLabel(lstItems.SelectedIndex + 1, "lblTmpBasePrice");
                         if (lbl != null)
@@ -616,8 +616,8 @@ namespace IxriRel
                         }
                         else
                         {
-                            txtModelBasePrice.Text = "$ " + dblValue.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture); ;
-                            sb.Append(strSpecName + " : " + strUnitName + " " + dblValue.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine);
+                            txtModelBasePrice.Text = "$ " + dblValue.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture); ;
+                            sb.Append(strSpecName + " : " + strUnitName + " " + dblValue.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine);
                         }
 
 
@@ -633,7 +633,7 @@ namespace IxriRel
                         if (!double.TryParse(strSpecValue, out dblPrice))
                             dblPrice = 0;
 
-                        sb.Append(strSpecName + " : " + strUnitName + " " + dblPrice.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine);
+                        sb.Append(strSpecName + " : " + strUnitName + " " + dblPrice.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine);
                     }
                     else if (strSpecName.ToUpper() == "REPLACEMENT ELEMENT" || strSpecName.ToUpper() == "ELEMENT")
                     {
@@ -669,7 +669,7 @@ namespace IxriRel
 
                         lblPrice = GetLabel(intIndex, "lblBasePrice");
                         if (lblPrice != null)
-                            lblPrice.Content = "$ " + dblValue.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture);
+                            lblPrice.Content = "$ " + dblValue.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
 

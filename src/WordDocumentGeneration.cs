@@ -426,7 +426,7 @@ namespace IxriRel
                     {
                         // Invariant culture keeps the comma grouping and point decimal whatever
                         // the machine's locale, so 1234.5 prints as "1,234.50".
-                        wrdTableRow(tblWordTable, 1, intCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strModelName + "  " + strSubCat, "$ " + (GetDiscount(dblDiscount, dblTotal).ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture)));
+                        wrdTableRow(tblWordTable, 1, intCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strModelName + "  " + strSubCat, "$ " + (GetDiscount(dblDiscount, dblTotal).ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture)));
                     }
 
                     dblItemTotal = dblItemTotal + GetDiscount(dblDiscount, dblTotal);
@@ -487,7 +487,7 @@ namespace IxriRel
                                     else if (dblTotal == 0)
                                         strPriceString = "$ 0.00";
                                     else
-                                        strPriceString = "$ " + GetDiscount(dblDiscount, dblTotal).ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture);
+                                        strPriceString = "$ " + GetDiscount(dblDiscount, dblTotal).ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
                                      
 
                                     wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, "•          " + odr["OptEquipName"].ToString(), strPriceString);  
@@ -531,7 +531,7 @@ namespace IxriRel
                     if (blnConFactor)
                         wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strModelName + "  " + strSubCat + " (quantity of " + intQty.ToString() + ")", "Con. Fac.");
                     else
-                        wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strModelName + "  " + strSubCat + " (quantity of " + intQty.ToString() + ")", "$ " + dblItemTotal.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture));
+                        wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strModelName + "  " + strSubCat + " (quantity of " + intQty.ToString() + ")", "$ " + dblItemTotal.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
                     
                     wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, string.Empty, string.Empty);
                     
@@ -546,7 +546,7 @@ namespace IxriRel
                 if (blnConFactor)
                     wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Total " + strPriceDescription, "Con. Fac.");
                 else
-                    wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Total " + strPriceDescription, "$ " + dblGrandTotal.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture));
+                    wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Total " + strPriceDescription, "$ " + dblGrandTotal.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
 
                 // The header label is written only after all rows, since it depends on the first
                 // item's discount.
