@@ -386,7 +386,7 @@ namespace IxriRel
 
         #region Invoke Service
         /// <summary>
-        /// Returns null when the service call raises a CommunicationException. Other errors are rethrown.
+        /// Returns null when the service call raises a CommunicationException or a TimeoutException. Other errors are rethrown.
         /// </summary>
         public ArrayList InvokeService()
         {
@@ -423,11 +423,11 @@ namespace IxriRel
                 // Timeout in case of no connection
                 try
                 {
-                     // A CommunicationException (an unreachable service among them) is absorbed
-                     // here: the faulted client is aborted and arrDateTime stays null, which the
-                     // caller treats as a connectivity problem.
+                     // A CommunicationException (an unreachable service among them) or a
+                     // TimeoutException is absorbed here: the faulted client is aborted and
+                     // arrDateTime stays null, which the caller treats as a connectivity problem.
                      arrDateTime = new ArrayList(objService.MigrateDB(dtUpdateDate));
-                } catch (System.ServiceModel.CommunicationException ee)
+                } catch (Exception ee) when (ee is System.ServiceModel.CommunicationException || ee is TimeoutException)
                 {
                     string strTimeOut = ee.Message;
                     objService.Abort();

@@ -49,9 +49,9 @@ namespace IxriRel
             try
             {
                
-                // This window is never shown; only its dispatcher, which is the current thread's,
-                // is used to redraw progress.
-                WaitProcess ProgressWindow = new WaitProcess();
+                // Only this window's dispatcher, which is the current thread's, is used to redraw
+                // progress.
+                WaitProcess ProgressWindow = this;
                 downloadProgress.Maximum = fileNameList.Count;
                 txtStatus.Visibility = System.Windows.Visibility.Visible;
                
