@@ -65,6 +65,8 @@ namespace IxriRel
                     txtInPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
                     txtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
+                    // Removed first so that each model selection leaves one subscription.
+                    txtFlowReq.PreviewTextInput -= new TextCompositionEventHandler(NumberValidationTextBox);
                     txtFlowReq.PreviewTextInput += new TextCompositionEventHandler(NumberValidationTextBox);
 
                     if (rbMetric.IsChecked == true)

@@ -80,18 +80,33 @@ namespace IxriRel
                     dblInletTemp1 = 0;
                     dblInletPressure1 = 0;
 
+                    // A missing box or text that does not parse counts as 0, as in the English
+                    // branch.
                     //convert Flow into scfm
-                    dblFlow1 = Convert.ToDouble(txtFlow.Text) / 1.69901;
+                    if (txtFlow != null)
+                        if (!double.TryParse(txtFlow.Text, out dblFlow1))
+                            dblFlow1 = 0;
+                    dblFlow1 = dblFlow1 / 1.69901;
 
                     //convert Inlet Temp into F
-                    dblInletTemp1 = Convert.ToDouble(txtInletTemp.Text) * (9 / 5.0) + 32;
+                    if (txtInletTemp != null)
+                        if (!double.TryParse(txtInletTemp.Text, out dblInletTemp1))
+                            dblInletTemp1 = 0;
+                    dblInletTemp1 = dblInletTemp1 * (9 / 5.0) + 32;
 
                     //convert Inlet Pressure into psig
-                    dblInletPressure1 = Convert.ToDouble(txtInletPressure.Text) / 6.8953;
+                    if (txtInletPressure != null)
+                        if (!double.TryParse(txtInletPressure.Text, out dblInletPressure1))
+                            dblInletPressure1 = 0;
+                    dblInletPressure1 = dblInletPressure1 / 6.8953;
 
                     //convert Ambient Temp into F
                     if (txtAmbientTemp != null)
-                        dblAmbientTemp1 = Convert.ToDouble(txtAmbientTemp.Text) * (9 / 5.0) + 32;
+                    {
+                        if (!double.TryParse(txtAmbientTemp.Text, out dblAmbientTemp1))
+                            dblAmbientTemp1 = 0;
+                        dblAmbientTemp1 = dblAmbientTemp1 * (9 / 5.0) + 32;
+                    }
                     else
                         dblAmbientTemp1 = 100;
 

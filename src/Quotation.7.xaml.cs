@@ -65,6 +65,9 @@ namespace IxriRel
             TextBox txtFlow = new TextBox();
 
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
+            // A category without a flow condition has no flow box to keep in step.
+            if (txtFlow == null)
+                return;
             if (txtFlow != null)
                 if (!double.TryParse(txtFlow.Text, out dFlow))
                     dFlow = 0;
