@@ -305,10 +305,6 @@ namespace IxriRel
             {
                 gcGlobalConfiguration.SendLogs("Start of CreateRemoveXMLNode");
 
-                // Any earlier node with the same item number is removed first, so each number
-                // appears once in the file. Every Item must have an Element child for this
-                // comparison to run.
-                xmldoc.Descendants("Item").Where(i => i.Element("Element").Value.Equals(strItemNumber)).Remove();
                 XElement xmlItem = xmldoc.Element("Item" + strItemNumber);
 
                 if (xmlItem == null)
@@ -338,8 +334,8 @@ namespace IxriRel
 
                     TextBox txtQty;
                     // strItemNumber must parse as an int. If it doesn't, the exception is caught
-                    // below after the old node was already removed, and ManipulateQuoteXML still
-                    // saves the document without it.
+                    // below before the old node is removed, so ManipulateQuoteXML saves the
+                    // document with it.
                     txtQty = GetTextbox(int.Parse(strItemNumber), "txtQuantity");
                     if (txtQty != null)
                         strQty = txtQty.Text.Trim();
@@ -451,6 +447,11 @@ namespace IxriRel
 
                     xmlRoot.Add(new XElement(xmlChildRoot));
 
+                    // Any earlier node with the same item number is removed only once the new
+                    // one is built, so each number appears once in the file and a failure above
+                    // keeps the old node. Every Item must have an Element child for this
+                    // comparison to run.
+                    xmldoc.Descendants("Item").Where(i => i.Element("Element").Value.Equals(strItemNumber)).Remove();
                     xmldoc.Element("Quotation").Add(xmlRoot);
 
                     //remove node    

@@ -665,8 +665,8 @@ namespace IxriRel
             }
 
             // List entries read "Item #n", and "Item #" is 6 characters, so Substring(6) leaves n:
-            // "Item #3" gives 3. Text that does not parse gives 0.
-            if (!Int32.TryParse(strItemNo.Substring(6).ToString(), out intItemNo))
+            // "Item #3" gives 3. No selection or text that does not parse gives 0.
+            if (strItemNo.Length < 6 || !Int32.TryParse(strItemNo.Substring(6).ToString(), out intItemNo))
             {
                 intItemNo = 0;
             }
