@@ -271,16 +271,16 @@ namespace IxriRel
                 DataTable dtModel = null;
                 string strBasePrice = string.Empty;
                 
-                Microsoft.Office.Interop.Word.Document Quotation = new Microsoft.Office.Interop.Word.Document();
+                Microsoft.Office.Interop.Word.Document Quotation = null;
  
                    
 
                     strPageTemplate = gcGlobalConfiguration.strTemplatePath + "MELRONIX Quotation Page.dot";
+                    Document wordDocument = null;
 
             try
             {
                      //open the temp
-                    Document wordDocument = null;
                     object oTemplate = strPageTemplate;
                     object oMissing = System.Reflection.Missing.Value;
 
@@ -328,6 +328,7 @@ namespace IxriRel
 
                         ((_Document)wordDocument).Close(ref doNothing, ref doNothing, ref doNothing);
                         if (System.Runtime.InteropServices.Marshal.IsComObject(wordDocument)) System.Runtime.InteropServices.Marshal.ReleaseComObject(wordDocument);
+                        wordDocument = null;
                     }
 
                     if (dtSettings.Rows[0]["Signature"] != null)
@@ -564,8 +565,14 @@ namespace IxriRel
             {
                 object doNothing = System.Reflection.Missing.Value;
 
-                ((_Document)Quotation).Close(ref doNothing, ref doNothing, ref doNothing);
-                if (System.Runtime.InteropServices.Marshal.IsComObject(Quotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(Quotation);
+                // The template stays open only when saving its copy failed.
+                if (wordDocument != null)
+                    ((_Document)wordDocument).Close(ref doNothing, ref doNothing, ref doNothing);
+                if (Quotation != null)
+                {
+                    ((_Document)Quotation).Close(ref doNothing, ref doNothing, ref doNothing);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(Quotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(Quotation);
+                }
                 // Reset even after a failure, so the next table starts writing right after its
                 // header row.
                 intRowCounter = 1;
@@ -590,14 +597,14 @@ namespace IxriRel
             string strModelName = string.Empty, strSubCat = string.Empty;
             DataTable dtModel = null;
 
-            Microsoft.Office.Interop.Word.Document Specification = new Microsoft.Office.Interop.Word.Document();
+            Microsoft.Office.Interop.Word.Document Specification = null;
 
             strPageTemplate = gcGlobalConfiguration.strTemplatePath + "MELRONIX Specification Page.dot";
+            Document wordDocument = null;
 
             try
             {
                 //open the template
-                Document wordDocument = null;
                 object oTemplate = strPageTemplate;
                 object oMissing = System.Reflection.Missing.Value;
 
@@ -623,6 +630,7 @@ namespace IxriRel
 
                     ((_Document)wordDocument).Close(ref doNothing, ref doNothing, ref doNothing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(wordDocument)) System.Runtime.InteropServices.Marshal.ReleaseComObject(wordDocument);
+                    wordDocument = null;
                 }
 
                 object ofile = strSpecification;
@@ -671,8 +679,14 @@ namespace IxriRel
             {
                 object doNothing = System.Reflection.Missing.Value;
 
-                ((_Document)Specification).Close(ref doNothing, ref doNothing, ref doNothing);
-                if (System.Runtime.InteropServices.Marshal.IsComObject(Specification)) System.Runtime.InteropServices.Marshal.ReleaseComObject(Specification);
+                // The template stays open only when saving its copy failed.
+                if (wordDocument != null)
+                    ((_Document)wordDocument).Close(ref doNothing, ref doNothing, ref doNothing);
+                if (Specification != null)
+                {
+                    ((_Document)Specification).Close(ref doNothing, ref doNothing, ref doNothing);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(Specification)) System.Runtime.InteropServices.Marshal.ReleaseComObject(Specification);
+                }
                 // Reset even after a failure, as in AddQuotationPage.
                 intRowCounter = 1;
             }
@@ -719,7 +733,7 @@ namespace IxriRel
 
             StringBuilder strRetAddress = new StringBuilder(); 
 
-            Microsoft.Office.Interop.Word.Document coverpage = new Microsoft.Office.Interop.Word.Document();
+            Microsoft.Office.Interop.Word.Document coverpage = null;
   
             try
             {
@@ -785,23 +799,24 @@ namespace IxriRel
                 strRetAddCorpAddress = dtSettings.Rows[0]["RetAddCorporateAddress"].ToString();
                 
                 // Values are inserted into raw RTF, where "\line" is the line-break control word.
+                // The entered text is escaped first by RtfEscape.
                 // The leading break puts the company name on the line below the logo that
                 // SearchAndReplace inserts just before this placeholder.
-                dicSearchWords.Add("CompanyName", @" \line " + strRetAddName);
-                dicSearchWords.Add("CompanyAddress", strRetAddCorpAddress.Replace("\r\n", " \\line "));
+                dicSearchWords.Add("CompanyName", @" \line " + RtfEscape(strRetAddName));
+                dicSearchWords.Add("CompanyAddress", RtfEscape(strRetAddCorpAddress).Replace("\r\n", " \\line "));
                 // Long month name, two-digit day and four-digit year, in the current culture.
-                dicSearchWords.Add("TodayDate", DateTime.Today.ToString("MMMM dd, yyyy"));
-                dicSearchWords.Add("ReturnName", strCompanyName);
-                dicSearchWords.Add("ReturnAddress", strRetAddress.ToString().Replace("\r\n", " \\line "));
+                dicSearchWords.Add("TodayDate", RtfEscape(DateTime.Today.ToString("MMMM dd, yyyy")));
+                dicSearchWords.Add("ReturnName", RtfEscape(strCompanyName));
+                dicSearchWords.Add("ReturnAddress", RtfEscape(strRetAddress.ToString()).Replace("\r\n", " \\line "));
 
-                dicSearchWords.Add("CustomerName", strCustomerName);
+                dicSearchWords.Add("CustomerName", RtfEscape(strCustomerName));
                 // The label itself is the search key, so the replacement repeats it with the quote
                 // number appended.
-                dicSearchWords.Add("Quotation #:", "Quotation #: " + strQuoteNo);
+                dicSearchWords.Add("Quotation #:", "Quotation #: " + RtfEscape(strQuoteNo));
 
-                dicSearchWords.Add("MELRONIXSalutation", strSalutation);
-                dicSearchWords.Add("MELRONIXTerms", strTerms.Replace("\r\n", " \\line "));
-                dicSearchWords.Add("MELRONIXSignature", strSignature.Replace("\r\n", " \\line "));
+                dicSearchWords.Add("MELRONIXSalutation", RtfEscape(strSalutation));
+                dicSearchWords.Add("MELRONIXTerms", RtfEscape(strTerms).Replace("\r\n", " \\line "));
+                dicSearchWords.Add("MELRONIXSignature", RtfEscape(strSignature).Replace("\r\n", " \\line "));
 
                 dicSearchWords.Add("NETLIST", strNetSet);
                 
@@ -889,6 +904,9 @@ namespace IxriRel
             try
             {
                 strRTFContents = strRTFData = GetDocContent(strDocumentPath);
+                // Nothing read means the file could not be read; it is left as Word saved it.
+                if (strRTFData == string.Empty)
+                    return;
                 Regex rExpression = null;
                 // The logo goes in front of the CompanyName placeholder, found by its exact RTF
                 // run including formatting codes. If that text is formatted differently in the
@@ -908,8 +926,7 @@ namespace IxriRel
                 {
                     // Each key is a regular expression matched across the whole RTF text in turn,
                     // so text placed by one key can be matched by a later key. Values pass through
-                    // Regex.Replace, so a "$" followed by a digit or a braced name inside a value
-                    // is read as a substitution.
+                    // Regex.Replace; RtfEscape doubles each "$" of the entered text for it.
                     rExpression = new Regex(oDicItems.Key);
                     strRTFContents = rExpression.Replace(strRTFContents, oDicItems.Value);
                     rExpression = null;
@@ -949,6 +966,27 @@ namespace IxriRel
                     objFs.Dispose();
                 }
             }
+        }
+
+        /// <summary>
+        /// Makes entered text safe in raw RTF and as a Regex.Replace value: "\", "{" and "}" get
+        /// a backslash, characters beyond ASCII become \uN?, and "$" is doubled.
+        /// </summary>
+        private string RtfEscape(string strText)
+        {
+            StringBuilder sbEscaped = new StringBuilder();
+            foreach (char ch in strText)
+            {
+                if (ch == '\\' || ch == '{' || ch == '}')
+                    sbEscaped.Append('\\').Append(ch);
+                else if (ch == '$')
+                    sbEscaped.Append("$$");
+                else if (ch > 127)
+                    sbEscaped.Append("\\u" + ((short)ch).ToString() + "?");
+                else
+                    sbEscaped.Append(ch);
+            }
+            return sbEscaped.ToString();
         }
 
         private void InsertLine(Microsoft.Office.Interop.Word.Document worDocument)
@@ -1291,6 +1329,8 @@ namespace IxriRel
                 // whatever the source format.
                 string imageHex = @"{\pict\jpegblip\picwgoal" + widthGoal.ToString() + @"\pichgoal" + heightGoal.ToString() + " "
                     + ImageToHex(img) + "}";
+                // Releases the logo file, which Image.FromFile keeps locked.
+                img.Dispose();
 
                 return imageHex;
 
