@@ -3,11 +3,12 @@ using System.Collections;
 namespace IxriRel
 {
     /// <summary>
-    /// The groups by which lstSubCategory_SelectionChanged (Quotation.4) lays out the sizing
-    /// panels. The first chain there tests the subcategory id against groups One, Seven, Two,
-    /// Nine, Six, Three and Ten in that order, and the first match wins. A second chain then tests
-    /// the subcategory id against group Four, and the category id against groups Five and Eight.
-    /// Groups Five and Eight therefore hold category ids; all others hold subcategory ids.
+    /// The groups by which lstSubCategory_SelectionChanged (Quotation.ModelSelection.cs) lays out
+    /// the sizing panels. The first chain there tests the subcategory id against groups One,
+    /// Seven, Two, Nine, Six, Three and Ten in that order, and the first match wins. A second chain
+    /// then tests the subcategory id against group Four, and the category id against groups Five
+    /// and Eight. Groups Five and Eight therefore hold category ids; all others hold subcategory
+    /// ids.
     /// </summary>
     public class SubcategoryConstants
     {

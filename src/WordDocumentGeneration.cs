@@ -50,7 +50,6 @@ namespace IxriRel
             Microsoft.Office.Interop.Word.Document document = null;
             string strTemplate = string.Empty;
             object oMissing = System.Reflection.Missing.Value;
-            Microsoft.Office.Interop.Word.Bookmark bkmMark = null;
             string strRetAddName;
 
             try
@@ -60,85 +59,39 @@ namespace IxriRel
                 // go to that copy.
                 strTemplate = gcGlobalConfiguration.strTemplatePath + "MELRONIX Full Quotation Template.dot";
                 object oTemplate = strTemplate;
-                object oMissing1 = System.Reflection.Missing.Value;
-                object oMissing2 = System.Reflection.Missing.Value;
-                object oMissing3 = System.Reflection.Missing.Value;
-                object oMissing4 = System.Reflection.Missing.Value;
-                object oMissing5 = System.Reflection.Missing.Value;
-                object oMissing6 = System.Reflection.Missing.Value;
-                object oMissing7 = System.Reflection.Missing.Value;
-                object oMissing8 = System.Reflection.Missing.Value;
-                object oMissing9 = System.Reflection.Missing.Value;
-                object oMissing10 = System.Reflection.Missing.Value;
-                object oMissing11 = System.Reflection.Missing.Value;
-                object oMissing12 = System.Reflection.Missing.Value;
-                object oMissing13 = System.Reflection.Missing.Value;
-                object oMissing14 = System.Reflection.Missing.Value;
-                object oMissing15 = System.Reflection.Missing.Value;
 
-                document = wrdApp.Documents.Open(ref oTemplate, ref oMissing1,
-                   ref oMissing2, ref oMissing3, ref oMissing4, ref oMissing5,
-                   ref oMissing6, ref oMissing7, ref oMissing8, ref oMissing9,
-                   ref oMissing10, ref oMissing11, ref oMissing12, ref oMissing13,
-                   ref oMissing14, ref oMissing15);
+                document = wrdApp.Documents.Open(ref oTemplate, ref oMissing,
+                   ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                   ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                   ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                   ref oMissing, ref oMissing);
 
                 //Save this doucment                                    
                 object ofilename = strFullQuotationDoc;
-                object oMissing16 = System.Reflection.Missing.Value;
-                object oMissing17 = System.Reflection.Missing.Value;
-                object oMissing18 = System.Reflection.Missing.Value;
-                object oMissing19 = System.Reflection.Missing.Value;
-                object oMissing20 = System.Reflection.Missing.Value;
-                object oMissing21 = System.Reflection.Missing.Value;
-                object oMissing22 = System.Reflection.Missing.Value;
-                object oMissing23 = System.Reflection.Missing.Value;
-                object oMissing24 = System.Reflection.Missing.Value;
-                object oMissing25 = System.Reflection.Missing.Value;
-                object oMissing26 = System.Reflection.Missing.Value;
-                object oMissing27 = System.Reflection.Missing.Value;
-                object oMissing28 = System.Reflection.Missing.Value;
-                object oMissing29 = System.Reflection.Missing.Value;
-                object oMissing30 = System.Reflection.Missing.Value;
 
                 document.SaveAs(ref ofilename,
-                ref oMissing16, ref oMissing17, ref oMissing18,
-                ref oMissing19, ref oMissing20, ref oMissing21, ref oMissing22,
-                ref oMissing23, ref oMissing24, ref oMissing25, ref oMissing26,
-                ref oMissing27, ref oMissing28, ref oMissing29, ref oMissing30);
+                ref oMissing, ref oMissing, ref oMissing,
+                ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                ref oMissing, ref oMissing, ref oMissing, ref oMissing);
 
                 // Closing and releasing here lets the saved file be opened again as a fresh
                 // document below.
                 if (document != null)
                 {
                     object doNothing = System.Reflection.Missing.Value;
-                    object saveChanges = false;
 
                     ((_Document)document).Close(ref doNothing, ref doNothing, ref doNothing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
                 
                 object filename = strFullQuotationDoc;
-                object oMissing31 = System.Reflection.Missing.Value;
-                object oMissing32 = System.Reflection.Missing.Value;
-                object oMissing33 = System.Reflection.Missing.Value;
-                object oMissing34 = System.Reflection.Missing.Value;
-                object oMissing35 = System.Reflection.Missing.Value;
-                object oMissing36 = System.Reflection.Missing.Value;
-                object oMissing37 = System.Reflection.Missing.Value;
-                object oMissing38 = System.Reflection.Missing.Value;
-                object oMissing39 = System.Reflection.Missing.Value;
-                object oMissing40 = System.Reflection.Missing.Value;
-                object oMissing41 = System.Reflection.Missing.Value;
-                object oMissing42 = System.Reflection.Missing.Value;
-                object oMissing43 = System.Reflection.Missing.Value;
-                object oMissing44 = System.Reflection.Missing.Value;
-                object oMissing45 = System.Reflection.Missing.Value;
 
-                document = wrdApp.Documents.Open(ref filename, ref oMissing31,
-                 ref oMissing32, ref oMissing33, ref oMissing34, ref oMissing35,
-                 ref oMissing36, ref oMissing37, ref oMissing38, ref oMissing39,
-                 ref oMissing40, ref oMissing41, ref oMissing42, ref oMissing43,
-                 ref oMissing44, ref oMissing45);
+                document = wrdApp.Documents.Open(ref filename, ref oMissing,
+                 ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                 ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                 ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                 ref oMissing, ref oMissing);
 
                 // dtSettings must have a row. This name becomes the text of every primary page
                 // header.
@@ -206,7 +159,6 @@ namespace IxriRel
                 if (document != null)
                 {
                     object doNothing = System.Reflection.Missing.Value;
-                    object saveChanges = false;
 
                     ((_Document)document).Close(ref doNothing, ref doNothing, ref doNothing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
@@ -297,34 +249,18 @@ namespace IxriRel
                     //open quotation for editing
                      object strName = strQuotation;
 
-                     object oMissingQ = System.Reflection.Missing.Value;
-                     object oMissingQ1 = System.Reflection.Missing.Value;
-                     object oMissingQ2 = System.Reflection.Missing.Value;
-                     object oMissingQ3 = System.Reflection.Missing.Value;
-                     object oMissingQ4 = System.Reflection.Missing.Value;
-                     object oMissingQ5 = System.Reflection.Missing.Value;
-                     object oMissingQ6 = System.Reflection.Missing.Value;
-                     object oMissingQ7 = System.Reflection.Missing.Value;
-                     object oMissingQ8 = System.Reflection.Missing.Value;
-                     object oMissingQ9 = System.Reflection.Missing.Value;
-                     object oMissingQ10 = System.Reflection.Missing.Value;
-                     object oMissingQ11 = System.Reflection.Missing.Value;
-                     object oMissingQ12 = System.Reflection.Missing.Value;
-                     object oMissingQ13 = System.Reflection.Missing.Value;
-                     object oMissingQ14 = System.Reflection.Missing.Value;
                    wordDocument.SaveAs(ref strName,
-                                         ref oMissingQ, ref oMissingQ1, ref oMissingQ2,
-                                         ref oMissingQ3, ref oMissingQ4, ref oMissingQ5,
-                                         ref oMissingQ6, ref oMissingQ7, ref oMissingQ8,
-                                         ref oMissingQ9, ref oMissingQ10, ref oMissingQ11,
-                                         ref oMissingQ12, ref oMissingQ13, ref oMissingQ14);
+                                         ref oMissing, ref oMissing, ref oMissing,
+                                         ref oMissing, ref oMissing, ref oMissing,
+                                         ref oMissing, ref oMissing, ref oMissing,
+                                         ref oMissing, ref oMissing, ref oMissing,
+                                         ref oMissing, ref oMissing, ref oMissing);
 
                 
 
                     if (wordDocument != null)
                     {
                         object doNothing = System.Reflection.Missing.Value;
-                        object saveChanges = false;
 
                         ((_Document)wordDocument).Close(ref doNothing, ref doNothing, ref doNothing);
                         if (System.Runtime.InteropServices.Marshal.IsComObject(wordDocument)) System.Runtime.InteropServices.Marshal.ReleaseComObject(wordDocument);
@@ -339,28 +275,13 @@ namespace IxriRel
 
 
                     object ofile = strQuotation;
-                    object oMissing8 = System.Reflection.Missing.Value;
-                    object oMissing9 = System.Reflection.Missing.Value;
-                    object oMissing10 = System.Reflection.Missing.Value;
-                    object oMissing11 = System.Reflection.Missing.Value;
-                    object oMissing12 = System.Reflection.Missing.Value;
-                    object oMissing13 = System.Reflection.Missing.Value;
-                    object oMissing14 = System.Reflection.Missing.Value;
-                    object oMissing15 = System.Reflection.Missing.Value;
-                    object oMissing16 = System.Reflection.Missing.Value;
-                    object oMissing17 = System.Reflection.Missing.Value;
-                    object oMissing18 = System.Reflection.Missing.Value;
-                    object oMissing19 = System.Reflection.Missing.Value;
-                    object oMissing20 = System.Reflection.Missing.Value;
-                    object oMissing21 = System.Reflection.Missing.Value;
-                    object oMissing22 = System.Reflection.Missing.Value;
 
                 
-                Quotation = wrdApp.Documents.Open(ref ofile, ref oMissing8,
-                ref oMissing9, ref oMissing10, ref oMissing11, ref oMissing12,
-                ref oMissing13, ref oMissing14, ref oMissing15, ref oMissing16,
-                ref oMissing17, ref oMissing18, ref oMissing19, ref oMissing20,
-                ref oMissing21, ref oMissing22);                    
+                Quotation = wrdApp.Documents.Open(ref ofile, ref oMissing,
+                ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                ref oMissing, ref oMissing);                    
                 
                 //Start adding items to qoutation page's table 
      
@@ -838,28 +759,13 @@ namespace IxriRel
 
                 //Save doucment as this file
                 object ofilename = strCoverPage;
-                object oMissing1 = System.Reflection.Missing.Value;
-                object oMissing2 = System.Reflection.Missing.Value;
-                object oMissing3 = System.Reflection.Missing.Value;
-                object oMissing4 = System.Reflection.Missing.Value;
-                object oMissing5 = System.Reflection.Missing.Value;
-                object oMissing6 = System.Reflection.Missing.Value;
-                object oMissing7 = System.Reflection.Missing.Value;
-                object oMissing8 = System.Reflection.Missing.Value;
-                object oMissing9 = System.Reflection.Missing.Value;
-                object oMissing10 = System.Reflection.Missing.Value;
-                object oMissing11 = System.Reflection.Missing.Value;
-                object oMissing12 = System.Reflection.Missing.Value;
-                object oMissing13 = System.Reflection.Missing.Value;
-                object oMissing14 = System.Reflection.Missing.Value;
-                object oMissing15 = System.Reflection.Missing.Value;
 
 
                 coverpage.SaveAs(ref ofilename,
-                        ref oMissing1, ref oMissing2, ref oMissing3,
-                        ref oMissing4, ref oMissing5, ref oMissing6, ref oMissing7,
-                        ref oMissing8, ref oMissing9, ref oMissing10, ref oMissing11,
-                        ref oMissing12, ref oMissing13, ref oMissing14, ref oMissing15);
+                        ref oMissing, ref oMissing, ref oMissing,
+                        ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                        ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                        ref oMissing, ref oMissing, ref oMissing, ref oMissing);
 
                 object doNotSave;
 
@@ -946,7 +852,7 @@ namespace IxriRel
 
                 objSw = new StreamWriter(objFs);
                 // WriteLine adds a line break after the RTF text.
-                objSw.WriteLine(strRTFContents.ToString());
+                objSw.WriteLine(strRTFContents);
 
             }
             catch (Exception ex)
@@ -1029,7 +935,7 @@ namespace IxriRel
             mrange = mpara.Range;
               
             mpara.Alignment = paParaAllignement;
-            mpara.SpaceAfter = float.Parse("0");
+            mpara.SpaceAfter = 0f;
             mrange.InsertBefore(strOptEquipSpec);
             mrange.Font.Size = 11F;
             mrange.Font.Name = "Arial";
@@ -1246,7 +1152,7 @@ namespace IxriRel
                 mrange.Text = strText;
                 mrange.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphLeft;
                 mrange.ParagraphFormat.Space1();
-                mrange.ParagraphFormat.SpaceAfter = float.Parse("1");
+                mrange.ParagraphFormat.SpaceAfter = 1f;
                 mrange.Font.Size = fltFontSize;
                 mrange.Font.Name = "Arial";
                 mrange.Font.Bold = 0;
