@@ -238,7 +238,7 @@ namespace IxriRel
                 if (IsNetworkAvailable())
                 {
                     gcGlobalConfiguration = new GlobalModule();
-                    DBSynchronizer objdbSynchronziser = new DBSynchronizer(gcGlobalConfiguration.strConnectionString, gcGlobalConfiguration.strLoggerPath, gcGlobalConfiguration.strCheckDBFile);
+                    DBSynchronizer objDBSynchronizer = new DBSynchronizer(gcGlobalConfiguration.strConnectionString, gcGlobalConfiguration.strLoggerPath, gcGlobalConfiguration.strCheckDBFile);
                     gcGlobalConfiguration.SendLogs("Start To Call Service");
                     objWaitWindow.lblStatus.Content = "Checking for updates. Please wait....";
                     ChangeLabelText(objWaitWindow);
@@ -288,7 +288,7 @@ namespace IxriRel
                                 // An empty list means there is nothing to apply and counts as
                                 // success. A false result from WaitProcess leads to the retry
                                 // prompt.
-                                List<string> lstData = objdbSynchronziser.DownLoadFile(strHost, strFtpFolder, strFileName, strFtpUser, strFtpPass, dtUpdateDate);
+                                List<string> lstData = objDBSynchronizer.DownLoadFile(strHost, strFtpFolder, strFileName, strFtpUser, strFtpPass, dtUpdateDate);
                                 if (lstData.Count > 0)
                                 {
                                     // The wait window is closed first so that only one status
@@ -392,14 +392,14 @@ namespace IxriRel
         {
             gcGlobalConfiguration = new GlobalModule();
             string strCompanyName = string.Empty;
-            ArrayList arrDateTime = null;
+            ArrayList arrServiceReply = null;
             try
             {
 
 
                 gcGlobalConfiguration.SendLogs("Start Updating Splash Status");
-                DBSynchronizer objdbSynchronziser = new DBSynchronizer(gcGlobalConfiguration.strConnectionString, gcGlobalConfiguration.strLoggerPath, gcGlobalConfiguration.strCheckDBFile);
-                ArrayList arrDbVersion = objdbSynchronziser.UpdateSplashStatus();
+                DBSynchronizer objDBSynchronizer = new DBSynchronizer(gcGlobalConfiguration.strConnectionString, gcGlobalConfiguration.strLoggerPath, gcGlobalConfiguration.strCheckDBFile);
+                ArrayList arrDbVersion = objDBSynchronizer.UpdateSplashStatus();
                 // Without the check file, the date is set 1000 months back (83 years 4 months) so
                 // that all data counts as new. The round trip through ToLongDateString drops the
                 // time of day.
@@ -425,8 +425,9 @@ namespace IxriRel
                 {
                      // A CommunicationException (an unreachable service among them) or a
                      // TimeoutException is absorbed here: the faulted client is aborted and
-                     // arrDateTime stays null, which the caller treats as a connectivity problem.
-                     arrDateTime = new ArrayList(objService.MigrateDB(dtUpdateDate));
+                     // arrServiceReply stays null, which the caller treats as a connectivity
+                     // problem.
+                     arrServiceReply = new ArrayList(objService.MigrateDB(dtUpdateDate));
                 } catch (Exception ee) when (ee is System.ServiceModel.CommunicationException || ee is TimeoutException)
                 {
                     string strTimeOut = ee.Message;
@@ -435,7 +436,7 @@ namespace IxriRel
 
                  objService.Close();
                 gcGlobalConfiguration.SendLogs("End Service Instance");
-                return arrDateTime;
+                return arrServiceReply;
             }
             catch (Exception ex)
             {
@@ -532,8 +533,8 @@ namespace IxriRel
                 if (!CheckWindow("winToolbox"))
                 {
 
-                    Toolbox wdSynchronizerForm = new Toolbox();
-                    ShowWindow(wdSynchronizerForm);
+                    Toolbox wdWindow = new Toolbox();
+                    ShowWindow(wdWindow);
                 }
             }
             catch (Exception ex)
@@ -576,10 +577,10 @@ namespace IxriRel
         }
         private void butAboutMELRONIXPro_Click(object sender, RoutedEventArgs e)
         {
-            AboutMelronixPro wdSplashScreen = new AboutMelronixPro();
-            wdSplashScreen.ShowInTaskbar = false;
-            wdSplashScreen.Owner = Application.Current.MainWindow;
-            wdSplashScreen.ShowDialog();
+            AboutMelronixPro objAboutMelronixPro = new AboutMelronixPro();
+            objAboutMelronixPro.ShowInTaskbar = false;
+            objAboutMelronixPro.Owner = Application.Current.MainWindow;
+            objAboutMelronixPro.ShowDialog();
         }
 
         /// <summary>
@@ -662,10 +663,10 @@ namespace IxriRel
                 // below relies on.
                 Thread.GetDomain().SetPrincipalPolicy(PrincipalPolicy.WindowsPrincipal);
                 WindowsPrincipal winPrincipal = (WindowsPrincipal)Thread.CurrentPrincipal;
-                PrincipalContext webResult = new PrincipalContext(ContextType.Domain);
-                using (webResult)
+                PrincipalContext pcDomain = new PrincipalContext(ContextType.Domain);
+                using (pcDomain)
                 {
-                    UserPrincipal usePrin = UserPrincipal.FindByIdentity(webResult, winPrincipal.Identity.Name);
+                    UserPrincipal usePrin = UserPrincipal.FindByIdentity(pcDomain, winPrincipal.Identity.Name);
                     return usePrin.ToString();
                 }
             }

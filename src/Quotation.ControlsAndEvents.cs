@@ -81,7 +81,7 @@ namespace IxriRel
             {
                 if (rbEnglish.IsChecked == true)
                 {
-                    // Exactly "10" leaves strFlagszflow30 as it was. Any other text raises it,
+                    // Exactly "10" leaves blFlagszflow38 as it was. Any other text raises it,
                     // which tells the txtFlow50 handler to restore the saved flow text rather than
                     // divide back by 1.38.
                     if (txtFlow.Text == "10")
@@ -89,22 +89,22 @@ namespace IxriRel
                     }
                     else
                     {
-                        strFlagszflow30 = true;
+                        blFlagszflow38 = true;
                     }
 
                     dFlow50 = dFlow * 1.38;
 
                     //get flow 38.5, assign to flow 50.5
 
-                    if (strFlagszflow50)
+                    if (blFlagszflow50)
                     {
-                        strFlagszflow50 = false;
-                        strFlagszflow30 = false;
+                        blFlagszflow50 = false;
+                        blFlagszflow38 = false;
                         txtFlow50.Text = strtxtszflow50;
                     }
                     else
                     {
-                        strFlagszflow50 = false;
+                        blFlagszflow50 = false;
 
                         txtFlow50.Text = Convert.ToString(Math.Round(dFlow50, 1));
                     }
@@ -116,20 +116,20 @@ namespace IxriRel
                     }
                     else
                     {
-                        strFlagszflow30 = true;
+                        blFlagszflow38 = true;
                     }
 
                     dFlow50 = dFlow * 1.38;
 
-                    if (strFlagszflow50)
+                    if (blFlagszflow50)
                     {
-                        strFlagszflow50 = false;
-                        strFlagszflow30 = false;
+                        blFlagszflow50 = false;
+                        blFlagszflow38 = false;
                         txtFlow50.Text = strtxtszflow50;
                     }
                     else
                     {
-                        strFlagszflow50 = false;
+                        blFlagszflow50 = false;
 
                         txtFlow50.Text = Convert.ToString(Math.Round(dFlow50, 1));
                     }
@@ -166,28 +166,28 @@ namespace IxriRel
                 {
                     if (rbEnglish.IsChecked == true)
                     {
-                        // Exactly "13.8" leaves strFlagszflow50 as it was. Any other text raises
+                        // Exactly "13.8" leaves blFlagszflow50 as it was. Any other text raises
                         // it, so the flow handler restores this box from strtxtszflow50.
                         if (txtFlow50.Text == "13.8")
                         {
                         }
                         else
                         {
-                            strFlagszflow50 = true;
+                            blFlagszflow50 = true;
                         }
 
                         //get flow 38.5, assign to flow 50.5
-                        if (strFlagszflow30)
+                        if (blFlagszflow38)
                         {
-                            strFlagszflow30 = false;
-                            strFlagszflow50 = false;
+                            blFlagszflow38 = false;
+                            blFlagszflow50 = false;
                             txtFlow.Text = strtxtszflow38;
                         }
                         else
                         {
                             dFlow38 = dFlow50 / 1.38;
 
-                            strFlagszflow30 = false;
+                            blFlagszflow38 = false;
                             txtFlow.Text = Convert.ToString(Math.Round(dFlow38, MidpointRounding.AwayFromZero));
                         }
                     }
@@ -198,20 +198,20 @@ namespace IxriRel
                         }
                         else
                         {
-                            strFlagszflow50 = true;
+                            blFlagszflow50 = true;
                         }
 
-                        if (strFlagszflow30)
+                        if (blFlagszflow38)
                         {
-                            strFlagszflow30 = false;
-                            strFlagszflow50 = false;
+                            blFlagszflow38 = false;
+                            blFlagszflow50 = false;
                             txtFlow.Text = strtxtszflow38;
                         }
                         else
                         {
                             dFlow38 = dFlow50 / 1.38;
 
-                            strFlagszflow30 = false;
+                            blFlagszflow38 = false;
                             if (txtFlow != null)
                                 txtFlow.Text = Convert.ToString(Math.Round(dFlow38, MidpointRounding.AwayFromZero));
                         }
@@ -790,13 +790,13 @@ namespace IxriRel
         }
 
         /// <summary>
-        /// Converts the current English values to metric. strEnglishChecked is set so that
+        /// Converts the current English values to metric. blEnglishChecked is set so that
         /// rbEnglish_Checked converts back only after metric has been used. Sizing controls are
         /// rebuilt first so that the lookups below find the boxes for the current category.
         /// </summary>
         private void rbMetric_Checked(object sender, RoutedEventArgs e)
         {
-            strEnglishChecked = true;
+            blEnglishChecked = true;
             GenerateSZControls();
 
             // dAmbientTemp starts at 100 but is used only when there is no ambient box. An
@@ -907,7 +907,7 @@ namespace IxriRel
         /// <summary>
         /// Converts metric values back to English by inverting the rbMetric_Checked formulas. For
         /// example, 169.9 Nm3/hr gives 100.0 SCFM and 37.8 °C gives 100.0 °F. Before metric has
-        /// ever been chosen, strEnglishChecked is false, and the unit labels and values are left as
+        /// ever been chosen, blEnglishChecked is false, and the unit labels and values are left as
         /// built.
         /// </summary>
         private void rbEnglish_Checked(object sender, RoutedEventArgs e)
@@ -935,7 +935,7 @@ namespace IxriRel
             lblUnitInletTemperature = GetLabelSZ("lblUnitInletTemp", grdSizingCondition);
             lblUnitAmbientTemp = GetLabelSZ("lblUnitAmbientTemp", grdSizingCondition);
 
-            if (strEnglishChecked == true)
+            if (blEnglishChecked == true)
             {
                 if (lblUnitFlow != null) lblUnitFlow.Content = "SCFM";
                 if (lblUnitInletPressure != null) lblUnitInletPressure.Content = "psig";
@@ -1183,7 +1183,7 @@ namespace IxriRel
         /// </summary>
         private string CheckNetLISTAmount()
         {
-            string strPrice_YN = "LIST";
+            string strPriceType = "LIST";
             try
             {
                 TextBox ctrlText = new TextBox();
@@ -1208,7 +1208,7 @@ namespace IxriRel
 
                                     if (_value > 0 && _value < 1)
                                     {
-                                        strPrice_YN = "NET";
+                                        strPriceType = "NET";
                                         break;
                                     }
                                 }
@@ -1216,12 +1216,12 @@ namespace IxriRel
                         }
                     }
                 }
-                return strPrice_YN;
+                return strPriceType;
             }
             catch (Exception ex)
             {
                 ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
-                return strPrice_YN;
+                return strPriceType;
             }
         }
 

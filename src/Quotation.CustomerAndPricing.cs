@@ -790,7 +790,7 @@ namespace IxriRel
         /// </summary>
         private void AddOptionalEquipPrice(SelectionChangedEventArgs e)
         {
-            double strAdditionalPrice = 0.0, strOptionalEquipmentPrice = 0.0;
+            double dblAdditionalPrice = 0.0, dblItemBasePrice = 0.0;
             object[] items;
             cOptEquipment cl_OptEquipment;
             int intItemSelected = 0;
@@ -807,17 +807,17 @@ namespace IxriRel
 
                         // A price that cannot be parsed counts as 0, so the base price is left
                         // unchanged.
-                        if (!double.TryParse(cl_OptEquipment.Price.ToString(), out strAdditionalPrice)) strAdditionalPrice = 0;
+                        if (!double.TryParse(cl_OptEquipment.Price.ToString(), out dblAdditionalPrice)) dblAdditionalPrice = 0;
 
                         //****************Item Base Price********************
                         Label lblItemBasePrice = GetLabel(intItemSelected, "lblTmpBasePrice");
                         if (lblItemBasePrice != null)
                         {
-                            if (!double.TryParse(lblItemBasePrice.Content.ToString(), out strOptionalEquipmentPrice)) strOptionalEquipmentPrice = 0;
-                            lblItemBasePrice.Content = (strOptionalEquipmentPrice + strAdditionalPrice).ToString("0.00");
+                            if (!double.TryParse(lblItemBasePrice.Content.ToString(), out dblItemBasePrice)) dblItemBasePrice = 0;
+                            lblItemBasePrice.Content = (dblItemBasePrice + dblAdditionalPrice).ToString("0.00");
 
                             Label lblItemTotalBasePrice = GetLabel(intItemSelected, "lblBasePrice");
-                            lblItemTotalBasePrice.Content = "$ " + (strOptionalEquipmentPrice + strAdditionalPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
+                            lblItemTotalBasePrice.Content = "$ " + (dblItemBasePrice + dblAdditionalPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -829,17 +829,17 @@ namespace IxriRel
                     if (items != null)
                     {
                         cl_OptEquipment = (cOptEquipment)items[0];
-                        if (!double.TryParse(cl_OptEquipment.Price.ToString(), out strAdditionalPrice)) strAdditionalPrice = 0;
+                        if (!double.TryParse(cl_OptEquipment.Price.ToString(), out dblAdditionalPrice)) dblAdditionalPrice = 0;
 
                         //****************Item Base Price********************
                         Label lblItemBasePrice = GetLabel(intItemSelected, "lblTmpBasePrice");
                         if (lblItemBasePrice != null)
                         {
-                            if (!double.TryParse(lblItemBasePrice.Content.ToString(), out strOptionalEquipmentPrice)) strOptionalEquipmentPrice = 0;
-                            lblItemBasePrice.Content = (strOptionalEquipmentPrice - strAdditionalPrice).ToString("0.00");
+                            if (!double.TryParse(lblItemBasePrice.Content.ToString(), out dblItemBasePrice)) dblItemBasePrice = 0;
+                            lblItemBasePrice.Content = (dblItemBasePrice - dblAdditionalPrice).ToString("0.00");
 
                             Label lblItemTotalBasePrice = GetLabel(intItemSelected, "lblBasePrice");
-                            lblItemTotalBasePrice.Content = "$ " + (strOptionalEquipmentPrice - strAdditionalPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
+                            lblItemTotalBasePrice.Content = "$ " + (dblItemBasePrice - dblAdditionalPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -886,26 +886,26 @@ namespace IxriRel
         /// <summary>
         /// Applies the item's multiplier to its net price to give the extended price.
         /// </summary>
-        private void CalculateDiscount(int iniItemSelected)
+        private void CalculateDiscount(int intItemSelected)
         {
             // Records whether Enter is held at the moment of calculation.
             blKeyPressed = Keyboard.IsKeyDown(Key.Enter);
-            double iniDiscount = 0.0, iniNetAmount = 0.0;
+            double dblDiscount = 0.0, dblNetAmount = 0.0;
             try
             {
                 //****************Item Discount********************
-                TextBox txtDiscount = GetTextbox(iniItemSelected, "txtDiscount");
-                if (txtDiscount != null) if (!double.TryParse(txtDiscount.Text, out iniDiscount)) iniDiscount = 0;
+                TextBox txtDiscount = GetTextbox(intItemSelected, "txtDiscount");
+                if (txtDiscount != null) if (!double.TryParse(txtDiscount.Text, out dblDiscount)) dblDiscount = 0;
 
                 //****************Item Net Price********************
-                Label lblItemNetPrice = GetLabel(iniItemSelected, "lblNetPrice");
+                Label lblItemNetPrice = GetLabel(intItemSelected, "lblNetPrice");
                 // The first two characters of the net price text are the "$ " prefix and are
                 // skipped before parsing.
-                if (lblItemNetPrice != null) if (!double.TryParse(lblItemNetPrice.Content.ToString().Substring(2), out iniNetAmount)) iniNetAmount = 0;
+                if (lblItemNetPrice != null) if (!double.TryParse(lblItemNetPrice.Content.ToString().Substring(2), out dblNetAmount)) dblNetAmount = 0;
 
                 // A multiplier above 1 is rejected and reset to "0", and the extended price is
                 // left unchanged.
-                if (iniDiscount > 1)
+                if (dblDiscount > 1)
                 {
                     MessageBox.Show("Multiplier Cannot be greater than 1. Please enter valid multiplier.", "MELRONIXPro 3.0", MessageBoxButton.OK, MessageBoxImage.Hand);
                     txtDiscount.Text = "0";
@@ -913,23 +913,23 @@ namespace IxriRel
                 }
                 else
                 {
-                    Label lblItemExtPrice = GetLabel(iniItemSelected, "lblExtPrice");
-                    Label lblTmpItemExtPrice = GetLabel(iniItemSelected, "lblTmpExtPrice");
+                    Label lblItemExtPrice = GetLabel(intItemSelected, "lblExtPrice");
+                    Label lblTmpItemExtPrice = GetLabel(intItemSelected, "lblTmpExtPrice");
                     // Only a multiplier strictly between 0 and 1 changes the price. A value of 0,
                     // exactly 1, a negative value or text that does not parse leaves the extended
                     // price equal to the net price. Example: net 3,100.00 with multiplier 0.85
                     // gives "$ 2,635.00".
-                    if (iniDiscount > 0 && iniDiscount < 1)
+                    if (dblDiscount > 0 && dblDiscount < 1)
                     {
-                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (iniNetAmount * iniDiscount).ToString("#,0.00", CultureInfo.InvariantCulture);
+                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (dblNetAmount * dblDiscount).ToString("#,0.00", CultureInfo.InvariantCulture);
                         // lblTmpExtPrice holds the unformatted number, while lblExtPrice holds the
                         // display text.
-                        if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = (iniNetAmount * iniDiscount);
+                        if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = (dblNetAmount * dblDiscount);
                     }
                     else
                     {
-                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + iniNetAmount.ToString("#,0.00", CultureInfo.InvariantCulture);
-                        if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = iniNetAmount;
+                        if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + dblNetAmount.ToString("#,0.00", CultureInfo.InvariantCulture);
+                        if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = dblNetAmount;
                     }
                 }
             }
@@ -972,33 +972,33 @@ namespace IxriRel
         /// Sets net price = quantity × base price and resets both extended price labels to that
         /// value. The multiplier is applied afterwards by CalculateDiscount.
         /// </summary>
-        private void CalculateNetAmount(int iniItemSelected)
+        private void CalculateNetAmount(int intItemSelected)
         {
             try
             {
-                int iniQuantity = 0;
-                double iniBasePrice = 0.0;
+                int intQuantity = 0;
+                double dblBasePrice = 0.0;
 
                 //****************Item Quanitity********************
-                TextBox txtItemQuantity = GetTextbox(iniItemSelected, "txtQuantity");
+                TextBox txtItemQuantity = GetTextbox(intItemSelected, "txtQuantity");
                 // Quantity must be a whole number. Anything else, including an empty box, counts
                 // as 0 and makes the prices 0. Example: 2 × 1550.00 gives "$ 3,100.00".
-                if (txtItemQuantity != null) if (!int.TryParse(txtItemQuantity.Text, out iniQuantity)) iniQuantity = 0;
+                if (txtItemQuantity != null) if (!int.TryParse(txtItemQuantity.Text, out intQuantity)) intQuantity = 0;
 
                 //****************Item Base Price********************
-                Label lblItemBasePrice = GetLabel(iniItemSelected, "lblTmpBasePrice");
-                if (lblItemBasePrice != null) if (!double.TryParse(lblItemBasePrice.Content.ToString(), out iniBasePrice)) iniBasePrice = 0;
+                Label lblItemBasePrice = GetLabel(intItemSelected, "lblTmpBasePrice");
+                if (lblItemBasePrice != null) if (!double.TryParse(lblItemBasePrice.Content.ToString(), out dblBasePrice)) dblBasePrice = 0;
 
                 //****************Item Net Price********************
-                Label lblItemNetPrice = GetLabel(iniItemSelected, "lblNetPrice");
-                if (lblItemNetPrice != null) lblItemNetPrice.Content = "$ " + (iniQuantity * iniBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
+                Label lblItemNetPrice = GetLabel(intItemSelected, "lblNetPrice");
+                if (lblItemNetPrice != null) lblItemNetPrice.Content = "$ " + (intQuantity * dblBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
 
                 //****************Item Ext Price********************
-                Label lblItemExtPrice = GetLabel(iniItemSelected, "lblExtPrice");
-                if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (iniQuantity * iniBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
+                Label lblItemExtPrice = GetLabel(intItemSelected, "lblExtPrice");
+                if (lblItemExtPrice != null) lblItemExtPrice.Content = "$ " + (intQuantity * dblBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
 
-                Label lblTmpItemExtPrice = GetLabel(iniItemSelected, "lblTmpExtPrice");
-                if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = (iniQuantity * iniBasePrice);
+                Label lblTmpItemExtPrice = GetLabel(intItemSelected, "lblTmpExtPrice");
+                if (lblTmpItemExtPrice != null) lblTmpItemExtPrice.Content = (intQuantity * dblBasePrice);
             }
             catch (Exception ex)
             {

@@ -32,12 +32,12 @@ namespace IxriRel
         private void FillOptionalEquipDetails(ListBox lstOptionalEquipment, int intModelID, int intOptEquipType, string strOEID)
         {
             DataTable dtOptionalEquipment = null;
-            double dblTmp = 0;
-            string strTmp1 = string.Empty;
-            string strTmp2 = string.Empty;
-            string strTmp3 = string.Empty;
-            string strTmp4 = string.Empty;
-            string strTmp5 = string.Empty;
+            double dblPrice = 0;
+            string strPrice = string.Empty;
+            string strEquipPrice = string.Empty;
+            string strOptEquipName = string.Empty;
+            string strIsStandard = string.Empty;
+            string strGroup = string.Empty;
 
             try
             {
@@ -78,41 +78,41 @@ namespace IxriRel
                 // Both values are ints, so the filter text is always numeric.
                 foreach (DataRow dr in dtOptionalEquipment.Select("ProdID IN(" + intModelID + ") AND OptionalEquipmentTypeID = " + intOptEquipType + ""))
                 {
-                    strTmp1 = dr["Price"].ToString();
+                    strPrice = dr["Price"].ToString();
 
                     // Missing or non-numeric prices are treated as 0 for display.
-                    if (!double.TryParse(strTmp1, out dblTmp))
-                        dblTmp = 0;
+                    if (!double.TryParse(strPrice, out dblPrice))
+                        dblPrice = 0;
 
-                    strTmp3 = dr["OptionalEquipmentName"].ToString();
+                    strOptEquipName = dr["OptionalEquipmentName"].ToString();
 
-                    strTmp4 = dr["StandardOptionalEquipment"].ToString();
+                    strIsStandard = dr["StandardOptionalEquipment"].ToString();
 
                     // A price whose text contains both "CON" and "FAC" is kept as that text for
                     // both price and display, with no dollar formatting and no group letter.
-                    if (strTmp1.ToUpper().Contains("CON") && strTmp1.ToUpper().Contains("FAC"))
+                    if (strPrice.ToUpper().Contains("CON") && strPrice.ToUpper().Contains("FAC"))
                     {
-                        lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strTmp3, strTmp1, intOptEquipType.ToString(), strTmp1, strTmp4));
+                        lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strOptEquipName, strPrice, intOptEquipType.ToString(), strPrice, strIsStandard));
                     }
-                    else if (strTmp3.ToUpper() == "-40 °F")
+                    else if (strOptEquipName.ToUpper() == "-40 °F")
                     {
-                        alDewPoint40.Add(strTmp3);
+                        alDewPoint40.Add(strOptEquipName);
                         alDewPoint40.Add(dr["OEID"].ToString());
-                        alDewPoint40.Add(strTmp1);
+                        alDewPoint40.Add(strPrice);
                         alDewPoint40.Add(intOptEquipType.ToString());
                     }
-                    else if (strTmp3.ToUpper() == "-80 °F")
+                    else if (strOptEquipName.ToUpper() == "-80 °F")
                     {
-                        alDewPoint80.Add(strTmp3);
+                        alDewPoint80.Add(strOptEquipName);
                         alDewPoint80.Add(dr["OEID"].ToString());
-                        alDewPoint80.Add(strTmp1);
+                        alDewPoint80.Add(strPrice);
                         alDewPoint80.Add(intOptEquipType.ToString());
                     }
-                    else if (strTmp3.ToUpper() == "-100 °F")
+                    else if (strOptEquipName.ToUpper() == "-100 °F")
                     {
-                        alDewPoint100.Add(strTmp3);
+                        alDewPoint100.Add(strOptEquipName);
                         alDewPoint100.Add(dr["OEID"].ToString());
-                        alDewPoint100.Add(strTmp1);
+                        alDewPoint100.Add(strPrice);
                         alDewPoint100.Add(intOptEquipType.ToString());
                     }
                     else
@@ -124,42 +124,42 @@ namespace IxriRel
                         if (lstOptionalEquipment.Name == "lst12")
                         {
                             if (rbPGroup.IsChecked == true)
-                                strTmp5 = "P";
+                                strGroup = "P";
                             if (rbGGroup.IsChecked == true)
-                                strTmp5 = "G";
+                                strGroup = "G";
                             if (rbHGroup.IsChecked == true)
-                                strTmp5 = "H";
+                                strGroup = "H";
                             if (rbAGroup.IsChecked == true)
-                                strTmp5 = "A";
+                                strGroup = "A";
 
-                            strTmp2 = string.Empty;
+                            strEquipPrice = string.Empty;
 
                             // Zero is written out directly; the "#,0.00" format gives the same
                             // "0.00". For example, 1234.5 becomes "$ 1,234.50".
-                            if (dblTmp == 0)
+                            if (dblPrice == 0)
                             {
-                                strTmp2 = "$ 0.00";
+                                strEquipPrice = "$ 0.00";
                             }
                             else
                             {
-                                strTmp2 = "$ " + dblTmp.ToString("#,0.00",CultureInfo.InvariantCulture);
+                                strEquipPrice = "$ " + dblPrice.ToString("#,0.00",CultureInfo.InvariantCulture);
                             }
 
-                            lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strTmp3 + " " + strTmp5, strTmp1, intOptEquipType.ToString(), strTmp2, strTmp4));
+                            lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strOptEquipName + " " + strGroup, strPrice, intOptEquipType.ToString(), strEquipPrice, strIsStandard));
                         }
                         else
                         {
-                            strTmp2 = string.Empty;
+                            strEquipPrice = string.Empty;
 
-                            if (dblTmp == 0)
+                            if (dblPrice == 0)
                             {
-                                strTmp2 = "$ 0.00";
+                                strEquipPrice = "$ 0.00";
                             }
                             else
                             {
-                                strTmp2 = "$ " + dblTmp.ToString("#,0.00", CultureInfo.InvariantCulture);
+                                strEquipPrice = "$ " + dblPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
                             }
-                            lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strTmp3, strTmp1, intOptEquipType.ToString(), strTmp2, strTmp4));
+                            lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(dr["OEID"]), strOptEquipName, strPrice, intOptEquipType.ToString(), strEquipPrice, strIsStandard));
                         }
                     }
 
@@ -189,9 +189,9 @@ namespace IxriRel
                                 lstOptionalEquipment.SelectedItems.Add(objcOptEquip);
                                 // Price holds the raw column text, so an unparsable value such as
                                 // a non-numeric price adds 0.
-                                if (!double.TryParse(objcOptEquip.Price, out dblTmp))
-                                    dblTmp = 0;
-                                dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblTmp;
+                                if (!double.TryParse(objcOptEquip.Price, out dblPrice))
+                                    dblPrice = 0;
+                                dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblPrice;
                             }
                         }
                     }
@@ -202,7 +202,7 @@ namespace IxriRel
                     if ((rbAirCooled.IsChecked == true || rbWaterCooled.IsChecked == true) && lstOptionalEquipment.Name == "lst1")
                     {
                         cOptEquipment optEquip = null;
-                        dblTmp = 0;
+                        dblPrice = 0;
 
                         if (rbAirCooled.IsChecked == true)
                         {
@@ -210,9 +210,9 @@ namespace IxriRel
                             optEquip = CheckItemInListBox(lstOptionalEquipment, "Air Cooled", "OptEqupName");
                             if (optEquip != null)
                             {
-                                if (!double.TryParse(optEquip.Price.ToString(), out dblTmp))
-                                    dblTmp = 0;
-                                dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblTmp;
+                                if (!double.TryParse(optEquip.Price.ToString(), out dblPrice))
+                                    dblPrice = 0;
+                                dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblPrice;
                             }
 
                         }
@@ -222,9 +222,9 @@ namespace IxriRel
                             optEquip = CheckItemInListBox(lstOptionalEquipment, "Water Cooled", "OptEqupName");
                             if (optEquip != null)
                             {
-                                if (!double.TryParse(optEquip.Price.ToString(), out dblTmp))
-                                    dblTmp = 0;
-                                dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblTmp;
+                                if (!double.TryParse(optEquip.Price.ToString(), out dblPrice))
+                                    dblPrice = 0;
+                                dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblPrice;
                             }
                         }
 
@@ -731,7 +731,7 @@ namespace IxriRel
             XDocument xmldoc = null;
             DataSet dsXMLData = new DataSet();
             DataTable dtItem = null;
-            DataTable dtOptionalECuipChlid = null;
+            DataTable dtOptEquipChild = null;
             DataTable dtOptionalEquipment = null;
 
             int intItemNumber = 0;
@@ -782,12 +782,12 @@ namespace IxriRel
                         dtItem = dsXMLData.Tables["Item"];
 
                     if (dsXMLData.Tables.Contains("OptEquipChild"))
-                        dtOptionalECuipChlid = dsXMLData.Tables["OptEquipChild"];
+                        dtOptEquipChild = dsXMLData.Tables["OptEquipChild"];
 
                     if (dsXMLData.Tables.Contains("OptionalEquipment"))
                         dtOptionalEquipment = dsXMLData.Tables["OptionalEquipment"];
 
-                    ReGenerateQuantityControl(dtItem, dtOptionalECuipChlid, dtOptionalEquipment);
+                    ReGenerateQuantityControl(dtItem, dtOptEquipChild, dtOptionalEquipment);
                 }
 
                 if (lstItems.Items.Count > 0)
@@ -819,8 +819,8 @@ namespace IxriRel
                 if (dtItem != null)
                     dtItem.Dispose();
 
-                if (dtOptionalECuipChlid != null)
-                    dtOptionalECuipChlid.Dispose();
+                if (dtOptEquipChild != null)
+                    dtOptEquipChild.Dispose();
 
                 if (dtOptionalEquipment != null)
                     dtOptionalEquipment.Dispose();

@@ -177,13 +177,13 @@ namespace IxriRel
                                 // The purge is 14.7 % of result[1], converted back to metric flow:
                                 // 100 × 0.147 × 1.69901 = 24.98, shown as 25.0. The outlet is the
                                 // typed metric flow minus the purge, so 200 − 24.98 = 175.0.
-                                double dblOutletFlow = _ResultManualSelection[1] * 0.147 * 1.69901;
+                                double dblPurgeFlow = _ResultManualSelection[1] * 0.147 * 1.69901;
 
                                 if (txtPurgeRate != null)
-                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblOutletFlow, 1));
+                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblPurgeFlow, 1));
 
                                 if (txtOutletflow != null)
-                                    txtOutletflow.Text = Convert.ToString(Math.Round(FlowReqMetric - dblOutletFlow, 1));
+                                    txtOutletflow.Text = Convert.ToString(Math.Round(FlowReqMetric - dblPurgeFlow, 1));
                                 // Only subcategory 16 checks for a repressurization circuit, and
                                 // only when both blGetDewpointVal() and blMostPressCheck hold.
                                 // Subcategories 17 and 18 check moisture load on blMostPressCheck
@@ -226,13 +226,13 @@ namespace IxriRel
                             {
                                 // Works like subcategory 16 with a 7.5 % purge: 100 × 0.075 ×
                                 // 1.69901 = 12.74.
-                                double dblOutletFlow = _ResultManualSelection[1] * 0.075 * 1.69901;
+                                double dblPurgeFlow = _ResultManualSelection[1] * 0.075 * 1.69901;
 
                                 if (txtPurgeRate != null)
-                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblOutletFlow, 1));
+                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblPurgeFlow, 1));
 
                                 if (txtOutletflow != null)
-                                    txtOutletflow.Text = Convert.ToString(Math.Round(FlowReqMetric - dblOutletFlow, 1));
+                                    txtOutletflow.Text = Convert.ToString(Math.Round(FlowReqMetric - dblPurgeFlow, 1));
                                 if (blMostPressCheck)
                                 {
                                     if (_ResultManualSelection[3] <= 0.85)
@@ -341,13 +341,13 @@ namespace IxriRel
                             {
                                 // No conversion is needed here. A result[1] of 100 gives a purge
                                 // of 14.7, and with a required flow of 100 the outlet is 85.3.
-                                double dblOutletFlow = _ResultManualSelection[1] * 0.147;
+                                double dblPurgeFlow = _ResultManualSelection[1] * 0.147;
 
                                 if (txtPurgeRate != null)
-                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblOutletFlow, 1));
+                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblPurgeFlow, 1));
 
                                 if (txtOutletflow != null)
-                                    txtOutletflow.Text = Convert.ToString(Math.Round(_FlowRequired - dblOutletFlow, 1));
+                                    txtOutletflow.Text = Convert.ToString(Math.Round(_FlowRequired - dblPurgeFlow, 1));
                                 if (blGetDewpointVal())
                                 {
                                     if (blMostPressCheck)
@@ -374,13 +374,13 @@ namespace IxriRel
                             else if (intSubCategoryId == 17)
                             {
                                 // A 7.5 % purge, so a result[1] of 100 gives 7.5.
-                                double dblOutletFlow = _ResultManualSelection[1] * 0.075;
+                                double dblPurgeFlow = _ResultManualSelection[1] * 0.075;
 
                                 if (txtPurgeRate != null)
-                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblOutletFlow, 1));
+                                    txtPurgeRate.Text = Convert.ToString(Math.Round(dblPurgeFlow, 1));
 
                                 if (txtOutletflow != null)
-                                    txtOutletflow.Text = Convert.ToString(Math.Round(_FlowRequired - dblOutletFlow, 1));
+                                    txtOutletflow.Text = Convert.ToString(Math.Round(_FlowRequired - dblPurgeFlow, 1));
                                 if (blMostPressCheck)
                                 {
                                     if (_ResultManualSelection[3] <= 0.85)

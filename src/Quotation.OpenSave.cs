@@ -544,7 +544,7 @@ namespace IxriRel
             string strOEQId;
             string strItemId;
 
-            int intItmeNo;
+            int intModelID;
 
             double dBasePriceOfItem = 0;
 
@@ -563,8 +563,8 @@ namespace IxriRel
                     CreateQuantityControls(iNoOfItem);
 
 
-                    if (!Int32.TryParse(dr["ModelID"].ToString(), out intItmeNo))
-                        intItmeNo = 0;
+                    if (!Int32.TryParse(dr["ModelID"].ToString(), out intModelID))
+                        intModelID = 0;
 
                     #region Item no. label
                     Label ItemNoLbl = GetLabel(iNoOfItem, "lblItemNo");
@@ -609,7 +609,7 @@ namespace IxriRel
                     Label ModelNoLbl = GetLabel(iNoOfItem, "lblModelNo");
                     if (ModelNoLbl != null)
                         ModelNoLbl.Content = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString,
-                                                                    intItmeNo, 3).Rows[0]["ProductName"].ToString();
+                                                                    intModelID, 3).Rows[0]["ProductName"].ToString();
 
                     Label BasePriceLbl = GetLabel(iNoOfItem, "lblBasePrice");
                     if (BasePriceLbl != null)

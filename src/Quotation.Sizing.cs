@@ -38,18 +38,18 @@ namespace IxriRel
         void blGetSizingCondition()
         {
             gcGlobalConfiguration.SendLogs("Start of blGetSizingCondition");
-            object selItemsub = lstCategory.SelectedItem;
-            if (selItemsub == null)
+            object objCategory = lstCategory.SelectedItem;
+            if (objCategory == null)
                 return;
             // CatId and SubCatId are read by reflection, so the list items only need public int
             // properties with these exact names. A missing property or a non-int value throws
             // here.
-            int intCatId = (int)selItemsub.GetType().GetProperty("CatId").GetValue(selItemsub, null);
+            int intCatId = (int)objCategory.GetType().GetProperty("CatId").GetValue(objCategory, null);
 
-            object selItemsubmodel = lstSubCategory.SelectedItem;
-            if (selItemsubmodel == null)
+            object objSubCategory = lstSubCategory.SelectedItem;
+            if (objSubCategory == null)
                 return;
-            int intSubCatId = (int)selItemsubmodel.GetType().GetProperty("SubCatId").GetValue(selItemsubmodel, null);
+            int intSubCatId = (int)objSubCategory.GetType().GetProperty("SubCatId").GetValue(objSubCategory, null);
 
             // In the English branch the ambient temperature stays 100 °F if its textbox is not
             // found. Text that does not parse becomes 0, which then fails the 45–113 °F ambient
@@ -452,10 +452,10 @@ namespace IxriRel
                 blTextboxPrValue();
                 blGetSizingCondition();
 
-                object selItemsubmodel = lstModels.SelectedItem;
-                if (selItemsubmodel != null)
+                object objModels = lstModels.SelectedItem;
+                if (objModels != null)
                 {
-                    int intModelId = (int)selItemsubmodel.GetType().GetProperty("ModelId").GetValue(selItemsubmodel, null);
+                    int intModelId = (int)objModels.GetType().GetProperty("ModelId").GetValue(objModels, null);
                     // The specification text is replaced here, whereas the water-cooled handler
                     // appends to the existing text. The detail type passed is 3 here and 2 for
                     // water cooled.
@@ -520,10 +520,10 @@ namespace IxriRel
                 blTextboxPrValue();
                 blGetSizingCondition();
 
-                object selItemsubmodel = lstModels.SelectedItem;
-                if (selItemsubmodel != null)
+                object objModels = lstModels.SelectedItem;
+                if (objModels != null)
                 {
-                    int intModelId = (int)selItemsubmodel.GetType().GetProperty("ModelId").GetValue(selItemsubmodel, null);
+                    int intModelId = (int)objModels.GetType().GetProperty("ModelId").GetValue(objModels, null);
                     DataTable dt = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intModelId, 2);
                     string strTemp = tbSpecification.Text + SpecificationDtls(dt);
                     tbSpecification.Text = strTemp;

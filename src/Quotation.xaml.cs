@@ -40,9 +40,9 @@ namespace IxriRel
         bool blClose = false;
         string strtxtszflow50 = string.Empty;
         string strtxtszflow38 = string.Empty;
-        bool strFlagszflow50 = false;
-        bool strFlagszflow30 = false;
-        bool strEnglishChecked = false;
+        bool blFlagszflow50 = false;
+        bool blFlagszflow38 = false;
+        bool blEnglishChecked = false;
         bool blMostPressCheck = false;
         bool blKeyPressed = false;
         public System.Collections.ArrayList alDewPoint40 = new System.Collections.ArrayList();
@@ -176,19 +176,19 @@ namespace IxriRel
                 string strOrderByClause = string.Empty;
                 int intCatID = 0;
                 int intSubCatID = 0;
-                object item = lstCategory.SelectedItem;
-                if (item != null)
+                object objCategory = lstCategory.SelectedItem;
+                if (objCategory != null)
                 {
                     // Items are read through reflection, so the bound item type must expose CatId.
                     // If it does not, GetProperty returns null, the call throws, and the catch
                     // leaves the model list unchanged.
-                    if (!int.TryParse(item.GetType().GetProperty("CatId").GetValue(item, null).ToString(), out intCatID))
+                    if (!int.TryParse(objCategory.GetType().GetProperty("CatId").GetValue(objCategory, null).ToString(), out intCatID))
                         intCatID = 0;
                 }
-                object item1 = lstSubCategory.SelectedItem;
-                if (item1 != null)
+                object objSubCategory = lstSubCategory.SelectedItem;
+                if (objSubCategory != null)
                 {
-                    if (!int.TryParse(item1.GetType().GetProperty("SubCatId").GetValue(item1, null).ToString(), out intSubCatID))
+                    if (!int.TryParse(objSubCategory.GetType().GetProperty("SubCatId").GetValue(objSubCategory, null).ToString(), out intSubCatID))
                         intSubCatID = 0;
                 }
 
@@ -392,19 +392,15 @@ namespace IxriRel
         //Model Details
         private void ModelDetails(int intModelID)
         {
-            int a = 0;
-            int b = 0;
-            int c = 0;
-            int e = 0;
-            int f = 0;
-            string strListBoxName;
+            int intLeft = 0;
+            int intTop = 0;
+            int intRight = 0;
+            int intBottom = 0;
             string OptEquiptype = string.Empty;
             string strImagePath;
-            string aa = "'";
             int intGroupBoxCounter = 0;
-            string strOEID = string.Empty;
+            string strOEID = "'";
             string strImageName = string.Empty;
-            double dblOEEquipPrice = 0;
             int intOETypeID = 0;
             DataTable dt = null;
             DataTable dtSpec = null;
@@ -449,15 +445,15 @@ namespace IxriRel
                         // the margin.
                         if (OptEquiptype.ToUpper() != "DEW POINT")
                         {                           
-                            lstLBN = CreateOptionalEquipment(OptEquiptype, 250, a, b, c, e, intGroupBoxCounter, intOETypeID);
+                            lstLBN = CreateOptionalEquipment(OptEquiptype, 250, intLeft, intTop, intRight, intBottom, intGroupBoxCounter, intOETypeID);
                             // Null means creating the box failed. That type is skipped and its
                             // slot is reused by the next one.
                             if (lstLBN != null)
                             {
                                 // All boxes sit in one grid cell with left alignment, so the left
                                 // margin alone lays them side by side: 0, 253, 506.
-                                a = a + 250 + 3;
-                                FillOptionalEquipDetails(lstLBN, intModelID, intOETypeID, aa);
+                                intLeft = intLeft + 250 + 3;
+                                FillOptionalEquipDetails(lstLBN, intModelID, intOETypeID, strOEID);
 
                                 intGroupBoxCounter++;
                             }

@@ -38,9 +38,9 @@ namespace IxriRel
             {
                 gcGlobalConfiguration.SendLogs("Start of Search Customer-Window Load event");
                 sl_XMLAddressBookPath = ConfigurationManager.AppSettings.Get("DataFilePath");
-                string SourceDirectory = System.IO.Path.Combine(new string[] { gcGlobalConfiguration.strMELRONIXLocalRepository + "AddressBook\\" }) + "AddressBook.xml";
+                string strAddressBookFile = System.IO.Path.Combine(new string[] { gcGlobalConfiguration.strMELRONIXLocalRepository + "AddressBook\\" }) + "AddressBook.xml";
               
-                ds_AddressBook = BLL_MELRONIX.GetDataSetFromXML(SourceDirectory);
+                ds_AddressBook = BLL_MELRONIX.GetDataSetFromXML(strAddressBookFile);
                 string EnvDirectory = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 string strPath = Path.Combine(EnvDirectory, "AddressBook");
                 // Created so that Directory.GetFiles does not throw on first run; an empty new
@@ -49,7 +49,7 @@ namespace IxriRel
                 {
                     Directory.CreateDirectory(strPath);
                 }
-                string dserFilePath = gcGlobalConfiguration.strAddressBook;
+                string strAddressBookDirectory = gcGlobalConfiguration.strAddressBook;
                 if (ds_AddressBook.Tables.Count > 0)
                 {
                     if (ds_AddressBook.Tables[0].Rows.Count > 0)
@@ -58,15 +58,15 @@ namespace IxriRel
                     }
                     else
                     {
-                        CopyAddressBookContent(strPath, dserFilePath);
-                        ds_AddressBook = BLL_MELRONIX.GetDataSetFromXML(SourceDirectory);
+                        CopyAddressBookContent(strPath, strAddressBookDirectory);
+                        ds_AddressBook = BLL_MELRONIX.GetDataSetFromXML(strAddressBookFile);
                         pm_FillAddressBook();
                     }
                 }
                 else
                 {
-                    CopyAddressBookContent(strPath, dserFilePath);
-                    ds_AddressBook = BLL_MELRONIX.GetDataSetFromXML(SourceDirectory);
+                    CopyAddressBookContent(strPath, strAddressBookDirectory);
+                    ds_AddressBook = BLL_MELRONIX.GetDataSetFromXML(strAddressBookFile);
                     pm_FillAddressBook();
                 }
 
@@ -138,9 +138,9 @@ namespace IxriRel
                 }
                 // DefaultView belongs to the table, so this filter stays on the table's view;
                 // ToTable copies only the matching rows.
-                DataView Cust_Empview = dt_Temp_Selected.DefaultView;
-                Cust_Empview.RowFilter = strFilter;
-                dt_Temp = Cust_Empview.ToTable();
+                DataView dvCustomers = dt_Temp_Selected.DefaultView;
+                dvCustomers.RowFilter = strFilter;
+                dt_Temp = dvCustomers.ToTable();
                 dgCustomers.ItemsSource = dt_Temp.DefaultView;
                 // Column indexes follow the column order of the loaded data table, because the
                 // grid generates its columns.
@@ -203,12 +203,12 @@ namespace IxriRel
                 string strCustNo = string.Empty;
                 string strTitle = string.Empty;
                 string strCustName = string.Empty;
-                string strCustCompany = string.Empty;
-                string strStreet1 = string.Empty;
-                string strStreet2 = string.Empty;
+                string strSalutation = string.Empty;
+                string strCompany = string.Empty;
+                string strStreetAddress = string.Empty;
                 string strCity = string.Empty;
                 string strState = string.Empty;
-                string strPostal = string.Empty;
+                string strZIP = string.Empty;
 
                 gcGlobalConfiguration.SendLogs("Start of GetGridData function");
 
@@ -221,20 +221,20 @@ namespace IxriRel
                 if (SelectedItem[2] != null)
                     strCustName = SelectedItem[2].ToString();
                 if (SelectedItem[3] != null)
-                    strCustCompany = SelectedItem[3].ToString();
+                    strSalutation = SelectedItem[3].ToString();
                 if (SelectedItem[4] != null)
-                    strStreet1 = SelectedItem[4].ToString();
+                    strCompany = SelectedItem[4].ToString();
                 if (SelectedItem[5] != null)
-                    strStreet2 = SelectedItem[5].ToString();
+                    strStreetAddress = SelectedItem[5].ToString();
                 if (SelectedItem[6] != null)
                     strCity = SelectedItem[6].ToString();
                 if (SelectedItem[7] != null)
                     strState = SelectedItem[7].ToString();
                 if (SelectedItem[8] != null)
-                    strPostal = SelectedItem[8].ToString();
+                    strZIP = SelectedItem[8].ToString();
 
 
-                clAddressBook = new cAddressBook(strCustNo, strTitle, strCustName, strCustCompany, strStreet1, strStreet2, strCity, strState, strPostal);
+                clAddressBook = new cAddressBook(strCustNo, strTitle, strCustName, strSalutation, strCompany, strStreetAddress, strCity, strState, strZIP);
                 // Setting DialogResult needs a window opened with ShowDialog; otherwise it throws
                 // and the window stays open.
                 DialogResult = true;

@@ -46,7 +46,7 @@ namespace IxriRel
         /// <param name="strFullQuotationDoc"></param>
         public void MakeWholeDocument(Microsoft.Office.Interop.Word.Application wrdApp, DataTable dtSettings, string strCoverPage, string strQuotation, string strSpecification, string strFullQuotationDoc)
         {
-            object intTotalCounter;
+            object objStart;
             Microsoft.Office.Interop.Word.Document document = null;
             string strTemplate = string.Empty;
             object oMissing = System.Reflection.Missing.Value;
@@ -105,20 +105,20 @@ namespace IxriRel
                     // It is read again before each copy because the previous copy moves the end.
                     // Parts are appended as cover page, quotation, then specification, and a part
                     // whose file does not exist is skipped.
-                    intTotalCounter = document.Content.End - 1;
-                    CopyWholeDocument(strCoverPage, document, 500, "CoverPage", string.Empty, intTotalCounter);
+                    objStart = document.Content.End - 1;
+                    CopyWholeDocument(strCoverPage, document, 500, "CoverPage", string.Empty, objStart);
                 }
 
                 if (File.Exists(strQuotation))
                 {
-                    intTotalCounter = document.Content.End - 1;
-                    CopyWholeDocument(strQuotation, document, 500, "QuotationPage", string.Empty, intTotalCounter);
+                    objStart = document.Content.End - 1;
+                    CopyWholeDocument(strQuotation, document, 500, "QuotationPage", string.Empty, objStart);
                 }
 
                 if (File.Exists(strSpecification))
                 {
-                     intTotalCounter = document.Content.End - 1;                   
-                     CopyWholeDocument(strSpecification, document, 2000, "ProductSpecification", string.Empty, intTotalCounter);
+                     objStart = document.Content.End - 1;                   
+                     CopyWholeDocument(strSpecification, document, 2000, "ProductSpecification", string.Empty, objStart);
                 }
 
                 // The first table of the merged document gets 10 pt text and an 11 pt first row.
@@ -983,7 +983,7 @@ namespace IxriRel
 
         }
 
-        private void SpecificationRows(Int32 il_ProdID, Table tblDoc, string  strWherclause)
+        private void SpecificationRows(Int32 il_ProdID, Table tblDoc, string  strWhereClause)
         {
             string Name = string.Empty;
             string SpecValue = string.Empty;
@@ -993,7 +993,7 @@ namespace IxriRel
             try
             {
                 dtSpecs = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.  strConnectionString, il_ProdID, 3);
-                DataRow[] drSpecs = dtSpecs.Select(strWherclause);
+                DataRow[] drSpecs = dtSpecs.Select(strWhereClause);
 
                 foreach (DataRow dr in drSpecs)
                 {
@@ -1012,7 +1012,7 @@ namespace IxriRel
                     // The branch depends on the filter text itself. Only a filter written exactly
                     // as "StandardFeatureFlag<>'Y'" (any case) gets "name : value unit"; any other
                     // filter prints the name alone.
-                    if (strWherclause.ToUpper() == "STANDARDFEATUREFLAG<>'Y'")
+                    if (strWhereClause.ToUpper() == "STANDARDFEATUREFLAG<>'Y'")
                         wrdTableRow(tblDoc, 0, string.Empty, string.Empty, "•          " + Name + " : " + SpecValue + " " + strUnit, string.Empty);
                     else
                         wrdTableRow(tblDoc, 0, string.Empty, string.Empty, "•          " + Name , string.Empty);
