@@ -154,7 +154,6 @@ namespace IxriRel
 
         private void SaveSettings(string strXMLSettings, string strLogoPath, string strDocPath)
         {
-            string strXMLSpace = strXMLSettings;
             string strExchangeRate = string.Empty;
             string strMarkUp = string.Empty;
             string strDesignMargin = string.Empty;
@@ -364,7 +363,7 @@ namespace IxriRel
         /// </summary>
         public void ChangeLabelText(Window win)
         {
-            win.Dispatcher.Invoke(DispatcherPriority.Render, new Action(EmptyDelegate));
+            win.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
             System.Threading.Thread.Sleep(1000);
         }
 
@@ -391,7 +390,6 @@ namespace IxriRel
         public ArrayList InvokeService()
         {
             gcGlobalConfiguration = new GlobalModule();
-            string strCompanyName = string.Empty;
             ArrayList arrServiceReply = null;
             try
             {
@@ -430,7 +428,6 @@ namespace IxriRel
                      arrServiceReply = new ArrayList(objService.MigrateDB(dtUpdateDate));
                 } catch (Exception ee) when (ee is System.ServiceModel.CommunicationException || ee is TimeoutException)
                 {
-                    string strTimeOut = ee.Message;
                     objService.Abort();
                 }
 

@@ -62,7 +62,7 @@ namespace IxriRel
         {
             double dFlow = 0;
             double dFlow50 = 0;
-            TextBox txtFlow = new TextBox();
+            TextBox txtFlow;
 
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
             // A category without a flow condition has no flow box to keep in step.
@@ -156,7 +156,7 @@ namespace IxriRel
                         dFlow50 = 0;
 
 
-                TextBox txtFlow = new TextBox();
+                TextBox txtFlow;
                 txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
                 if (txtFlow != null)
                     if (!double.TryParse(txtFlow.Text, out dFlow38))
@@ -300,7 +300,7 @@ namespace IxriRel
         /// </summary>
         private TextBox GetTextbox(int intRow, string strTextBoxName)
         {
-            TextBox ctrlText = new TextBox();
+            TextBox ctrlText;
             UIElementCollection colElement = grdQuantity.Children;
             try
             {
@@ -330,7 +330,7 @@ namespace IxriRel
         /// </summary>
         private TextBox GetTextboxSizingCond(string strTextBoxName, Grid grdSizingCond)
         {
-            TextBox ctrlText = new TextBox();
+            TextBox ctrlText;
             UIElementCollection colElement = grdSizingCond.Children;
             try
             {
@@ -356,7 +356,7 @@ namespace IxriRel
 
         private Label GetLabel(int intRow, string strLabelName)
         {
-            Label ctrlLabel = new Label();
+            Label ctrlLabel;
             UIElementCollection colElement = grdQuantity.Children;
             try
             {
@@ -389,7 +389,7 @@ namespace IxriRel
         /// <returns></returns>
         private Label GetLabelSZ(string strLabelName, Grid grdSZ)
         {
-            Label ctrlLabel = new Label();
+            Label ctrlLabel;
             UIElementCollection colElement = grdSZ.Children;
             try
             {
@@ -555,7 +555,7 @@ namespace IxriRel
             {
                 double dblTotal = 0;
                 double _value = 0;
-                Label ctrlLabel = new Label();
+                Label ctrlLabel;
                 foreach (Control element in grdQuantity.Children)
                 {
                     if (element is Label)
@@ -661,7 +661,7 @@ namespace IxriRel
         /// </summary>
         private void EnableDisableTextbox(int intRow)
         {
-            TextBox ctrlText = new TextBox();
+            TextBox ctrlText;
             UIElementCollection colElement = grdQuantity.Children;
             try
             {
@@ -743,7 +743,6 @@ namespace IxriRel
                     ctrlGroupbox = (GroupBox)element;
                     if (ctrlGroupbox.Header.ToString().ToUpper() == strGroupBoxName.ToUpper())
                     {
-                        ctrlGroupbox = (GroupBox)element;
                         ctrlLst = lstFindListBox(ctrlGroupbox);
                         return ctrlLst;
                     }
@@ -770,7 +769,7 @@ namespace IxriRel
                             TextBox ctrlText = (TextBox)element;
                             if (ctrlText != null)
                             {
-                                if (!int.TryParse(ctrlText.Text.ToString(), out _value))
+                                if (!int.TryParse(ctrlText.Text, out _value))
                                 {
                                     MessageBox.Show("Quanity is invalid.", gcGlobalConfiguration.strProjectName, MessageBoxButton.OK, MessageBoxImage.Hand);
                                     ctrlText.Focus();
@@ -803,20 +802,20 @@ namespace IxriRel
             // unparseable entry becomes 0 before conversion.
             double dFlow = 0, dInletTemp = 0, dInletPressure = 0, dAmbientTemp = 100;
 
-            TextBox txtFlow = new TextBox();
-            TextBox txtSZInletTemp = new TextBox();
-            TextBox txtSZInletPressure = new TextBox();
-            TextBox txtSZAmbientTemp = new TextBox();
+            TextBox txtFlow;
+            TextBox txtSZInletTemp;
+            TextBox txtSZInletPressure;
+            TextBox txtSZAmbientTemp;
 
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
             txtSZInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
             txtSZInletPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
             txtSZAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
-            Label lblUnitFlow = new Label();
-            Label lblUnitInletPressure = new Label();
-            Label lblUnitInletTemperature = new Label();
-            Label lblUnitAmbientTemp = new Label();
+            Label lblUnitFlow;
+            Label lblUnitInletPressure;
+            Label lblUnitInletTemperature;
+            Label lblUnitAmbientTemp;
 
             lblUnitFlow = GetLabelSZ("lblUnitFlow", grdSizingCondition);
             lblUnitInletPressure = GetLabelSZ("lblUnitInletPressure", grdSizingCondition);
@@ -915,20 +914,20 @@ namespace IxriRel
             GenerateSZControls();
 
             double dFlow = 0, dInletTemp = 0, dInletPressure = 0, dAmbientTemp = 100;
-            TextBox txtFlow = new TextBox();
-            TextBox txtSZInletTemp = new TextBox();
-            TextBox txtSZInletPressure = new TextBox();
-            TextBox txtSZAmbientTemp = new TextBox();
+            TextBox txtFlow;
+            TextBox txtSZInletTemp;
+            TextBox txtSZInletPressure;
+            TextBox txtSZAmbientTemp;
 
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
             txtSZInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
             txtSZInletPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
             txtSZAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
-            Label lblUnitFlow = new Label();
-            Label lblUnitInletPressure = new Label();
-            Label lblUnitInletTemperature = new Label();
-            Label lblUnitAmbientTemp = new Label();
+            Label lblUnitFlow;
+            Label lblUnitInletPressure;
+            Label lblUnitInletTemperature;
+            Label lblUnitAmbientTemp;
 
             lblUnitFlow = GetLabelSZ("lblUnitFlow", grdSizingCondition);
             lblUnitInletPressure = GetLabelSZ("lblUnitInletPressure", grdSizingCondition);
@@ -1186,7 +1185,7 @@ namespace IxriRel
             string strPriceType = "LIST";
             try
             {
-                TextBox ctrlText = new TextBox();
+                TextBox ctrlText;
                 double _value = 0;
                 foreach (Control element in grdQuantity.Children)
                 {

@@ -281,7 +281,7 @@ namespace IxriRel
 
                     // The item number is the text of the list entry from its seventh character
                     // onward. A non-numeric remainder gives 0.
-                    if (!int.TryParse(strListBoxItem.Substring(6).ToString(), out intItemSelected))
+                    if (!int.TryParse(strListBoxItem.Substring(6), out intItemSelected))
                     {
                         intItemSelected = 0;
                     }
@@ -299,7 +299,7 @@ namespace IxriRel
                         {
                             strItemNumber = items[0].ToString();
                             intItemNo = 0;
-                            if (!int.TryParse(strItemNumber.Substring(6).ToString(), out intItemNo))
+                            if (!int.TryParse(strItemNumber.Substring(6), out intItemNo))
                                 intItemNo = 0;
                             if (intItemNo > 0)
                                 ManipulateQuoteXML(intItemNo.ToString(), "I");
@@ -605,7 +605,7 @@ namespace IxriRel
                 }
                 gcGlobalConfiguration.SendLogs("Start of OptionalEquipmentChanged");
                 ListBox lstOptionEquip = sender as ListBox;
-                ListBox lstOptional = new ListBox();
+                ListBox lstOptional;
                 string strOptEquipType = string.Empty;
                 int intModelSelect = 0, intOESelected = 0;
                 string strEquipType = string.Empty;
@@ -759,7 +759,6 @@ namespace IxriRel
                     if (items != null)
                     {
                         cOptEquipment cl_OptEquipment = (cOptEquipment)items[0];
-                        int intOEId = cl_OptEquipment.OEId;
                         if (!cl_OptEquipment.OptEqupName.Contains("Standard"))
                         {
                             foreach (object item in lstOptionalEqui.Items)
@@ -767,7 +766,6 @@ namespace IxriRel
                                 string strItemType = item.GetType().GetProperty("OptEqupName").GetValue(item, null).ToString();
                                 if (strItemType.Contains("Standard"))
                                 {
-                                    int intIndex = lstOptionalEqui.Items.IndexOf(item);
                                     lstOptionalEqui.SelectedItems.Remove(item);
                                 }
                             }
@@ -863,7 +861,7 @@ namespace IxriRel
                     {
                         strListBoxItem = item.ToString();
 
-                        if (!int.TryParse(strListBoxItem.Substring(6).ToString(), out intItemSelected))
+                        if (!int.TryParse(strListBoxItem.Substring(6), out intItemSelected))
                         {
                             intItemSelected = 0;
                         }

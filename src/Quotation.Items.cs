@@ -294,8 +294,8 @@ namespace IxriRel
             string strAmbientAirTemp = string.Empty;
             string strOutletDewPoint38 = string.Empty;
             string strOutletDewPoint50 = string.Empty;
-            ListBox lstOptEquip = new ListBox();
-            GroupBox grpTag = new GroupBox();
+            ListBox lstOptEquip;
+            GroupBox grpTag;
             int intCount = 0;
             string strOptEquipID = string.Empty;
             string strOptEquipPrice = string.Empty;
@@ -541,7 +541,7 @@ namespace IxriRel
                 // Substring(6) drops the six characters of "Item #", so "Item #3" gives 3. With
                 // nothing selected the string is empty, Substring throws, and the catch resets the
                 // cursor.
-                if (!int.TryParse(strItemNumber.Substring(6).ToString(), out intItemNumber))
+                if (!int.TryParse(strItemNumber.Substring(6), out intItemNumber))
                 {
                     intItemNumber = 0;
                 }
@@ -613,7 +613,7 @@ namespace IxriRel
         {
             int intChildCount = 0;
             int intBorderChildCount = 0;
-            Grid grdChild = new Grid();
+            Grid grdChild;
             ListBox lstChild = null;
 
 
@@ -660,7 +660,6 @@ namespace IxriRel
                                                     Visual visualChild = (Visual)VisualTreeHelper.GetChild(grdTmp, x);
                                                     if (visualChild is ListBox)
                                                     {
-                                                        lstChild = new ListBox();
                                                         lstChild = (ListBox)visualChild;
                                                     }
                                                 }
@@ -750,7 +749,7 @@ namespace IxriRel
 
                     // With no selection, intItemNumber stays 0, which matches no item created by
                     // butNewItem.
-                    if (!int.TryParse(strItemNumber.Substring(6).ToString(), out intItemNumber))
+                    if (!int.TryParse(strItemNumber.Substring(6), out intItemNumber))
                     {
                         intItemNumber = 0;
                     }
@@ -897,10 +896,10 @@ namespace IxriRel
         /// </summary>
         private void blTextboxPrValue()
         {
-            TextBox txtFlow = new TextBox();
-            TextBox txtInletTemp = new TextBox();
-            TextBox txtInletPressure = new TextBox();
-            TextBox txtAmbientTemp = new TextBox();
+            TextBox txtFlow;
+            TextBox txtInletTemp;
+            TextBox txtInletPressure;
+            TextBox txtAmbientTemp;
 
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
             txtInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
@@ -927,10 +926,10 @@ namespace IxriRel
         private void blTextboxValue()
         {
 
-            TextBox txtFlow = new TextBox();
-            TextBox txtInletTemp = new TextBox();
-            TextBox txtInletPressure = new TextBox();
-            TextBox txtAmbientTemp = new TextBox();
+            TextBox txtFlow;
+            TextBox txtInletTemp;
+            TextBox txtInletPressure;
+            TextBox txtAmbientTemp;
 
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
             txtInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);

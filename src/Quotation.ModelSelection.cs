@@ -50,14 +50,12 @@ namespace IxriRel
                     // ambient textbox is found. A textbox whose text does not parse gives 0
                     // instead.
                     double _FlowRequired = 0, _InletTemp = 0, _InletPressure = 0, _AmbientTemp = 100;
-                    // Replaced by the array ManualSelection returns, so this length of 4 does not
-                    // limit the indexing below.
-                    double[] _ResultManualSelection = new double[4];
+                    double[] _ResultManualSelection;
 
-                    TextBox txtFlowReq = new TextBox();
-                    TextBox txtInTemp = new TextBox();
-                    TextBox txtInPressure = new TextBox();
-                    TextBox txtAmbientTemp = new TextBox();
+                    TextBox txtFlowReq;
+                    TextBox txtInTemp;
+                    TextBox txtInPressure;
+                    TextBox txtAmbientTemp;
 
 
                     txtFlowReq = GetTextboxSizingCond("txtFlow", grdSizingCondition);
@@ -510,16 +508,6 @@ namespace IxriRel
                 gcGlobalConfiguration.SendLogs("Start of lstSubCategory click");
                 if (objSubCategory != null)
                 {
-
-                    Label objlblSZAmbientTemp = new Label();
-                    objlblSZAmbientTemp = GetLabelSZ("lblAmbientTemp", grdSizingCondition);
-                    TextBox objtxtSZAmbientTemp = new TextBox();
-                    objtxtSZAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
-
-                    Label objlblSZAmbientUnit = new Label();
-                    objlblSZAmbientUnit = GetLabelSZ("lblUnitF", grdSizingCondition);
-
-
                     // Groups are tested in this order and only the first match is applied. An id
                     // listed in two groups gets the earlier group's layout.
                     if (objsubtype.alSubCategoryConstantsGroupOne.Contains(intSubCatId))

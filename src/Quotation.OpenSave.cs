@@ -163,8 +163,7 @@ namespace IxriRel
 
             string strOEType = string.Empty;
 
-            System.Windows.Controls.ListBox lstChild = new ListBox();
-            System.Windows.Controls.GroupBox grdChild = new GroupBox();
+            System.Windows.Controls.ListBox lstChild;
 
             int intOptionalEquipGroup = 0;
             int intTypeCE = 0;
@@ -291,10 +290,8 @@ namespace IxriRel
                                     intOptionalEquipGroup++;
 
 
-                                    foreach (DataRow EachRow in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptionalEquipmentID, strOE_Id)))
+                                    foreach (DataRow drOptEquipCRow in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptionalEquipmentID, strOE_Id)))
                                     {
-
-                                        DataRow drOptEquipCRow = EachRow;
                                         strOptionalEquipGroup = drOptEquipCRow["OptEquipName"].ToString();
 
                                         if (strOptionalEquipGroup.EndsWith(" P"))
@@ -376,10 +373,8 @@ namespace IxriRel
 
                                 FillOptionalEquipDetails(null, intModelID, intTypeCE, string.Empty);
 
-                                foreach (DataRow EachRow in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptionalEquipmentID, strOE_Id)))
+                                foreach (DataRow drOptEquipCRow in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptionalEquipmentID, strOE_Id)))
                                 {
-
-                                    DataRow drOptEquipCRow = EachRow;
 
                                     if (drOptEquipCRow["OptEquipName"].ToString() == "-40 °F")
                                     {
@@ -409,10 +404,8 @@ namespace IxriRel
                                     intOptionalEquipGroup++;
 
 
-                                    foreach (DataRow EachRow in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptionalEquipmentID, strOE_Id)))
+                                    foreach (DataRow drOptEquipCRow in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptionalEquipmentID, strOE_Id)))
                                     {
-
-                                        DataRow drOptEquipCRow = EachRow;
 
                                         SelectOptionalEquipmentItem(drOptEquipCRow["OEID"].ToString(), strOE_Id, lstChild);
 
@@ -433,10 +426,10 @@ namespace IxriRel
 
                 // Sizing boxes are found by name in grdSizingCondition and skipped when absent.
                 // Values come from the row for strItemNo.
-                TextBox OSCtxtFlow = new TextBox();
-                TextBox OSCtxtInletTemp = new TextBox();
-                TextBox OSCtxtInletPress = new TextBox();
-                TextBox OSCtxtAmbientTemp = new TextBox();
+                TextBox OSCtxtFlow;
+                TextBox OSCtxtInletTemp;
+                TextBox OSCtxtInletPress;
+                TextBox OSCtxtAmbientTemp;
 
                 OSCtxtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition); //txtFlow at "OtherSizingConditions" Panel
                 OSCtxtInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition); //txtInletTemp at "OtherSizingConditions" Panel
@@ -666,7 +659,7 @@ namespace IxriRel
 
             // List entries read "Item #n", and "Item #" is 6 characters, so Substring(6) leaves n:
             // "Item #3" gives 3. No selection or text that does not parse gives 0.
-            if (strItemNo.Length < 6 || !Int32.TryParse(strItemNo.Substring(6).ToString(), out intItemNo))
+            if (strItemNo.Length < 6 || !Int32.TryParse(strItemNo.Substring(6), out intItemNo))
             {
                 intItemNo = 0;
             }

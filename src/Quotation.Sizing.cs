@@ -57,12 +57,12 @@ namespace IxriRel
             double dblFlow = 0, dblInletTemp = 0, dblInletPressure = 0, dblAmbientTemp = 100;
             // Slot 0 of the sizing result is the model id, and 0 means no model fits. Slot 1 is
             // the pressure drop in psi.
-            double[] arrSizingCondition = new double[5];
+            double[] arrSizingCondition;
             double dblPrValue = 0;
-            TextBox txtFlow = new TextBox();
-            TextBox txtInletTemp = new TextBox();
-            TextBox txtInletPressure = new TextBox();
-            TextBox txtAmbientTemp = new TextBox();
+            TextBox txtFlow;
+            TextBox txtInletTemp;
+            TextBox txtInletPressure;
+            TextBox txtAmbientTemp;
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
             txtInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
             txtInletPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
@@ -493,7 +493,6 @@ namespace IxriRel
                     if (!lstCondensor.SelectedItems.Contains(cSelItem))
                         lstCondensor.SelectedItems.Add(cSelItem);
                 }
-                cSelItem = null;
                 cSelItem = CheckItemInListBox(lstCondensor, strRemoveItem, "OptEqupName");
                 if (cSelItem != null)
                 {
@@ -525,8 +524,7 @@ namespace IxriRel
                 {
                     int intModelId = (int)objModels.GetType().GetProperty("ModelId").GetValue(objModels, null);
                     DataTable dt = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intModelId, 2);
-                    string strTemp = tbSpecification.Text + SpecificationDtls(dt);
-                    tbSpecification.Text = strTemp;
+                    tbSpecification.Text = tbSpecification.Text + SpecificationDtls(dt);
                 }
                 ListBox lstCondenser = GetListBox("Condenser");
                 CheckAirCooledWaterCooled("Water Cooled", "Air Cooled", lstCondenser);
@@ -717,7 +715,7 @@ namespace IxriRel
                             // The item id is the text after the first six characters of the item's
                             // ToString value. Text that is not a number gives id 0. Text shorter
                             // than six characters throws, and the exception is logged.
-                            if (!int.TryParse(strLabelName.Substring(6).ToString(), out intItemID))
+                            if (!int.TryParse(strLabelName.Substring(6), out intItemID))
                             {
                                 intItemID = 0;
                             }

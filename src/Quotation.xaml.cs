@@ -426,7 +426,7 @@ namespace IxriRel
                         }
                     }
             
-                    ListBox lstLBN = new ListBox();
+                    ListBox lstLBN;
 
                     dt = BLL_MELRONIX.DistinctOEID(gcGlobalConfiguration.strConnectionString, intModelID);
                     // The previous model's group boxes and equipment total are dropped first. The

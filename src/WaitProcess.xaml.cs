@@ -40,7 +40,6 @@ namespace IxriRel
         /// </summary>
         public bool RunSynchronizer(List<string> fileNameList,string strHost,string strUser,string strPass)
         {
-            string myNotResponding = string.Empty;
             bool booInvoked = false;
             gcGlobalConfiguration = new GlobalModule();
             gcGlobalConfiguration.SendLogs("/********************Downloading Files Starts***********************/");
@@ -48,14 +47,8 @@ namespace IxriRel
             _strAppDirectory = gcGlobalConfiguration.strXMLDataPath;
             try
             {
-               
-                // Only this window's dispatcher, which is the current thread's, is used to redraw
-                // progress.
-                WaitProcess ProgressWindow = this;
                 downloadProgress.Maximum = fileNameList.Count;
                 txtStatus.Visibility = System.Windows.Visibility.Visible;
-               
-                System.Windows.Threading.DispatcherTimer timer = new System.Windows.Threading.DispatcherTimer();
                 FTPHelper objFTP = new FTPHelper();
 
                 int intCount = 0;
@@ -102,7 +95,7 @@ namespace IxriRel
                         // Together with ShowAttemptMessage, this adds about 0.9 s per file, so ten
                         // files block for roughly 9 s.
                         Thread.Sleep(100);
-                        ShowAttemptMessage(ProgressWindow);
+                        ShowAttemptMessage(this);
                         intCount++;
                         booInvoked = true;
                     }
@@ -139,7 +132,7 @@ namespace IxriRel
                 if (!Directory.Exists(dirPath))
                 {
                     // Create the directory it does not exist.
-                    DirectoryInfo di = Directory.CreateDirectory(dirPath);
+                    Directory.CreateDirectory(dirPath);
                 }
 
                 return dirPath;

@@ -1190,8 +1190,6 @@ namespace IxriRel
         {
             try
             {
-                MemoryStream ms = new MemoryStream();          
-
                 // Load the image
                 string pathToLoad = System.IO.Path.Combine(              
                 System.Environment.CurrentDirectory, path);
