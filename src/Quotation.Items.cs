@@ -382,7 +382,7 @@ namespace IxriRel
                     xmlRoot.Add(new XElement("AmbientAirTemp", strAmbientAirTemp));
                     xmlRoot.Add(new XElement("OutLetDewPoint38", strOutletDewPoint38));
                     xmlRoot.Add(new XElement("OutLetDewPoint50", strOutletDewPoint50));
-                    xmlRoot.Add(new XElement("BasePrice", txtTMPModelBasePrice.Text.ToString()));
+                    xmlRoot.Add(new XElement("BasePrice", txtTMPModelBasePrice.Text));
 
                     XElement xmlChildRoot = new XElement("OptionalEquipment");
 

@@ -344,7 +344,7 @@ namespace IxriRel
 
                                             strOptionalEquipGroup = strOptionalEquipGroup + strOptionalEquipGroupSelection;
 
-                                            lstOptEquip.Add(new cOptEquipment(Convert.ToInt32(ToAddItem.OEId), strOptionalEquipGroup,
+                                            lstOptEquip.Add(new cOptEquipment(ToAddItem.OEId, strOptionalEquipGroup,
                                                                          ToAddItem.Price, ToAddItem.EquipType, ToAddItem.EquipPrice, ToAddItem.IsStandard));
 
                                         }
@@ -696,7 +696,7 @@ namespace IxriRel
                 {
                     if (UpdateQuotationNo(strAddressBookFile))
                     {
-                        BLL_MELRONIX.UpdateQuotationInformation(strAddressBookFile, txtQuotation.Text.ToString().Trim());
+                        BLL_MELRONIX.UpdateQuotationInformation(strAddressBookFile, txtQuotation.Text.Trim());
                     }
                     else
                     {
